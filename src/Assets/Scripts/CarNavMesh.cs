@@ -76,7 +76,7 @@ public class CarNavMesh : MonoBehaviour
         bool barrierExceptionCondition2 = 
             TaskManager.Instance.CurrentPhase == TaskPhase.PreBlast && !barrierTask.IsClosed
             || 
-            TaskManager.Instance.CurrentPhase == TaskPhase.PostBlast && !barrierTask.IsClosed ? 
+            TaskManager.Instance.CurrentPhase == TaskPhase.PostBlast && !barrierPostTask.IsClosed ? 
             false : true;
         bool objectInFront = Physics.Raycast(transform.position, transform.forward, out hit, 35f, bitmask);
 

@@ -28,7 +28,7 @@ public class GameIntroVideo : MonoBehaviour
 
     public void ChangeClip(Language language)
     {
-        if(language == Language.Finnish)
+        if(language == Language.fi)
         {
             videoPlayer.clip = fiVideoClip;
         }

@@ -151,7 +151,7 @@ public class TaskObject : MonoBehaviour
         _collider = GetComponent<Collider>();
         mainCamera = Camera.main;
 
-        Resources.Load<Material>("HightlightMaterial");
+        _material = Resources.Load<Material>("HightlightMaterial");
     }
     protected bool canChangeScore = true;
     private void Start()
@@ -176,6 +176,7 @@ public class TaskObject : MonoBehaviour
     {
         CheckIfOutOfBounds();
         FlipObject();
+        ChildUpdate();
 
         if (CompletedCorrectly)
             return;
@@ -197,7 +198,7 @@ public class TaskObject : MonoBehaviour
         if(CompletedCorrectly && canInvokeTaskCompleted)
         {
             canInvokeTaskCompleted = false;
-            OnTaskCompleted.Invoke();
+            OnTaskCompleted?.Invoke();
         }
     }
 

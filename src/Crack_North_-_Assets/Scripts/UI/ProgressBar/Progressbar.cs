@@ -189,7 +189,7 @@ public class Progressbar : MonoBehaviour
             }
 
             // Preblast = half of progressbar
-            if (handleList[i].TaskObject._taskPhase == TaskPhase.preBlast)
+            if (handleList[i].TaskObject._taskPhase == TaskPhase.PreBlast)
             {
                 progress += (1f / preBlastCount) * 0.5f;
             }

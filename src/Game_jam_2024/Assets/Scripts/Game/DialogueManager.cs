@@ -166,11 +166,11 @@ public class DialogueManager : MonoBehaviour
 
     private void SetDialogueInfo(DialogueInfo info)
     {
-        _nameText.text = info.character == Character.Roosa ? ("Roosa Ruuti") : ("Topi Teräsvilla");
+        _nameText.text = info.character == Character.RoosaRuuti ? ("Roosa Ruuti") : ("Topi Teräsvilla");
 
         int index = 0;
         // Set character and mood according to character mood
-        if (info.character == Character.Roosa)
+        if (info.character == Character.RoosaRuuti)
         {
             switch (info.mood)
             {
