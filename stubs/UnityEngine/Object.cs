@@ -94,6 +94,7 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             GameObject clone = CopyObject(source, map);
+            clone.name += "(Clone)";
             Engine.suspendMessages++;
             try
             {
@@ -117,7 +118,7 @@ namespace UnityEngine
 
         static GameObject CopyObject(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name + (source.transform.parent == null ? "(Clone)" : ""), source.transform is RectTransform, true);
+            var go = new GameObject(source.name, source.transform is RectTransform, true);
             go.layer = source.layer;
             go.tag = source.tag;
             go.activeSelfField = source.activeSelf;

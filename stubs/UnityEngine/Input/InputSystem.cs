@@ -98,7 +98,16 @@ namespace UnityEngine.InputSystem
                 return false;
             var context = new InputAction.CallbackContext(action, phase, value);
             foreach (Action<InputAction.CallbackContext> handler in action.handlers.ToArray())
-                handler(context);
+            {
+                try
+                {
+                    handler(context);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
             return true;
         }
     }

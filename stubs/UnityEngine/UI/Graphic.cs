@@ -14,7 +14,11 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
+        public enum Type { Simple, Filled }
+
         float fill = 1f;
+
+        public Type type { get; set; }
 
         public float fillAmount
         {

@@ -1,0 +1,208 @@
+// The host's part: the build list of scenes, the frame loop, the input and a text view of the screen.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Host
+{
+    static GameObject hovered;
+
+    public static void Start(int seed)
+    {
+        UnityEngine.Random.InitState(seed);
+        SceneManager.AddToBuild("MainMenu", MainMenuScene.Build);
+        SceneManager.AddToBuild("Game", GameScene.Build);
+        SceneManager.Load(0);
+        Engine.Frame();
+    }
+
+    public static string Do(string line)
+    {
+        string[] words = line.Trim().Split(' ', 2);
+        string arg = words.Length > 1 ? words[1].Trim() : "";
+        switch (words[0])
+        {
+            case "wait":
+                Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                return "";
+            case "look":
+                return Look();
+            case "press":
+                return Press(arg);
+            case "set":
+                return Set(arg);
+            case "hover":
+                return Hover(arg);
+            case "click":
+                return Point(arg) ?? Select(InputActionPhase.Started) ?? Select(InputActionPhase.Canceled) ?? "";
+            case "down":
+                return Point(arg) ?? Select(InputActionPhase.Started) ?? "";
+            case "move":
+                return Point(arg) ?? "";
+            case "up":
+                return Select(InputActionPhase.Canceled) ?? "";
+            case "key":
+                return Key(arg);
+            case "quit":
+                Application.Quit();
+                return "";
+            default:
+                return "unknown command: " + words[0];
+        }
+    }
+
+    static IEnumerable<GameObject> Shown()
+    {
+        var stack = new Stack<Transform>(UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Reverse());
+        while (stack.Count > 0)
+        {
+            Transform t = stack.Pop();
+            if (!t.gameObject.activeInHierarchy)
+                continue;
+            yield return t.gameObject;
+            for (int i = t.childCount - 1; i >= 0; i--)
+                stack.Push(t.GetChild(i));
+        }
+    }
+
+    // NAME, or NAME#2 for the second of that name; a copy answers to its original's name too.
+    public static GameObject Find(string name)
+    {
+        string[] parts = name.Split('#');
+        int skip = parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0;
+        return Shown().Where(go => go.name == parts[0] || go.name == parts[0] + "(Clone)").Skip(skip).FirstOrDefault();
+    }
+
+    // What a player sees: on the screen and not transparent.
+    static bool Visible(GameObject go)
+    {
+        var rect = go.transform as RectTransform;
+        Graphic graphic = go.GetComponent<Graphic>();
+        if (rect == null || (graphic != null && graphic.color.a < 0.01f))
+            return false;
+        Vector3 p = rect.position;
+        return p.x + rect.sizeDelta.x / 2 > 0 && p.x - rect.sizeDelta.x / 2 < Screen.width && p.y + rect.sizeDelta.y / 2 > 0 && p.y - rect.sizeDelta.y / 2 < Screen.height;
+    }
+
+    static T Find<T>(string name) where T : Behaviour => Shown().Where(go => go.name == name).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null && c.enabled);
+
+    static string Look()
+    {
+        var text = new StringBuilder($"-- {SceneManager.GetActiveScene().name}, {Time.time:0.0} s");
+        var labels = new HashSet<Text>();
+        foreach (GameObject go in Shown().Where(Visible))
+        {
+            string shown = null;
+            if (go.GetComponent<Button>() is Button button && button.enabled)
+            {
+                Text label = go.GetComponentInChildren<Text>();
+                if (label != null)
+                    labels.Add(label);
+                shown = $"button \"{label?.text}\"";
+            }
+            else if (go.GetComponent<Toggle>() is Toggle toggle)
+                shown = "toggle " + (toggle.isOn ? "on" : "off");
+            else if (go.GetComponent<Slider>() is Slider slider)
+                shown = "slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture);
+            else if (go.GetComponent<Dropdown>() is Dropdown dropdown)
+                shown = $"dropdown \"{(dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "")}\"";
+            else if (go.GetComponent<Text>() is Text label && label.enabled && label.text != "" && !labels.Contains(label))
+                shown = $"\"{label.text}\"";
+            else if (go.GetComponent<Image>() is Image image && image.enabled)
+                shown = image.type == Image.Type.Filled ? "fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "image";
+            if (shown != null)
+                text.Append($"\n{go.name}: {shown}");
+        }
+        if (Cursor.currentTexture != null)
+            text.Append("\ncursor: " + Cursor.currentTexture.name);
+        return text.ToString();
+    }
+
+    static string Press(string name)
+    {
+        if (Find<Button>(name) is Button button)
+            button.onClick.Invoke();
+        else if (Find<Toggle>(name) is Toggle toggle)
+            toggle.isOn = !toggle.isOn;
+        else
+            return "no button " + name;
+        Engine.Frame();
+        return "";
+    }
+
+    static string Set(string arg)
+    {
+        string[] parts = arg.Split(' ');
+        if (Find<Slider>(parts[0]) is Slider slider)
+            slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture);
+        else if (Find<Dropdown>(parts[0]) is Dropdown dropdown)
+        {
+            int index = dropdown.options.FindIndex(o => o.text == parts[1]);
+            dropdown.value = index >= 0 ? index : int.Parse(parts[1]);
+        }
+        else
+            return "no slider or dropdown " + parts[0];
+        Engine.Frame();
+        return "";
+    }
+
+    static string Hover(string name)
+    {
+        var data = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>());
+        if (hovered)
+            foreach (IPointerExitHandler handler in hovered.GetComponents<IPointerExitHandler>())
+                handler.OnPointerExit(data);
+        hovered = name == "" ? null : Find(name);
+        if (name != "" && hovered == null)
+            return "no " + name;
+        if (hovered)
+            foreach (IPointerEnterHandler handler in hovered.GetComponents<IPointerEnterHandler>())
+                handler.OnPointerEnter(data);
+        Engine.Frame();
+        return "";
+    }
+
+    static PlayerInput Input => UnityEngine.Object.FindObjectsOfType<PlayerInput>().FirstOrDefault(p => p.enabled);
+
+    // The mouse goes to the object's point on screen: the position actions, then a small mouse move (the hover check).
+    static string Point(string name)
+    {
+        GameObject target = Find(name);
+        if (target == null)
+            return "no " + name;
+        Collider collider = target.GetComponent<Collider>();
+        Vector3 screen = Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : target.transform.position);
+        var position = new Vector2(screen.x, screen.y);
+        UnityEngine.Input.mousePosition = position;
+        Input?.Trigger("point", InputActionPhase.Performed, position);
+        Input?.Trigger("delta", InputActionPhase.Started, Vector2.one);
+        Input?.Trigger("delta", InputActionPhase.Canceled, Vector2.zero);
+        Engine.Frame();
+        return null;
+    }
+
+    static string Select(InputActionPhase phase)
+    {
+        Input?.Trigger("select", phase, phase == InputActionPhase.Canceled ? 0f : 1f);
+        Engine.Frame();
+        return null;
+    }
+
+    static string Key(string action)
+    {
+        if (Input == null || !Input.Trigger(action, InputActionPhase.Started, 1f))
+            return $"no action {action} now";
+        Input.Trigger(action, InputActionPhase.Performed, 1f);
+        Engine.Frame();
+        Input?.Trigger(action, InputActionPhase.Canceled, 0f);
+        Engine.Frame();
+        return "";
+    }
+}
