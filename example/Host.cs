@@ -17,6 +17,7 @@ public static class Host
     public static void Start(int seed)
     {
         UnityEngine.Random.InitState(seed);
+        hovered = null;
         SceneManager.AddToBuild("MainMenu", MainMenuScene.Build);
         SceneManager.AddToBuild("Game", GameScene.Build);
         SceneManager.Load(0);
