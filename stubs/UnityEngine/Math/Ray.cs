@@ -19,11 +19,5 @@ namespace UnityEngine
             set => _direction = value.normalized;
         }
 
-        public Vector3 GetPoint(float distance) => origin + _direction * distance;
-
-        public override string ToString()
-        {
-            return "Origin: " + origin + ", Dir: " + _direction;
-        }
     }
 }
