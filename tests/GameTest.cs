@@ -28,7 +28,7 @@ public abstract class GameTest : IDisposable
     {
         Host.Start(seed);
         SceneManager.LoadScene(1);
-        Engine.Frame();
+        Do("wait 0.5");
         for (int i = 0; i < 20 && DialogueManager.Instance.IsVisible; i++)
             Do("key continue");
         Do("wait 1");

@@ -156,7 +156,7 @@ public class TaskProgressPanel : MonoBehaviour, IPointerExitHandler
                 if (selectedObject._RandomizeButtonOrder)
                 {
                     correctAnswer = taskDataList[i].CorrectAnswer;
-                    taskNumber = selectedObject.buttonOrder[taskDataList[i].TaskNumber - 1] + 1;
+                    taskNumber = selectedObject.buttonOrder.IndexOf(taskDataList[i].TaskNumber - 1) + 1;
                 }
                 else
                 {

@@ -255,6 +255,7 @@ public class DialogueManager : MonoBehaviour
             {
                 if (_queueIndex < _dialogueQueue.Count - 1)
                 {
+                    _queueIndex++;
                     if (_loadedDialogue.Entries[_dialogueIndex].swapCharacter)
                     {
                         StartCoroutine(SwapCharactersAtEndOfDialogue());
@@ -266,7 +267,6 @@ public class DialogueManager : MonoBehaviour
 
                     _dialogueIndex = 0;
                     _skipDialogue = false;
-                    _queueIndex++;
                     _loadedDialogue = _dialogueQueue[_queueIndex];
                     _diagText.text = "";
                 }
