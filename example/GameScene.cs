@@ -21,9 +21,6 @@ public static class GameScene
         camera.transform.rotation = Quaternion.Euler(50, 0, 0);
         camera.tag = "MainCamera";
         Add<Camera>(camera);
-        AutomaticCameraMovement automaticCamera = Add<AutomaticCameraMovement>(camera, "_autoDistance", 80f, "_autoPos", new Vector3(500, 0, 470),
-            "_autoRot", Quaternion.Euler(50, 0, 0), "_cameraDirection", Quaternion.Euler(50, 0, 0));
-        automaticCamera.enabled = false;
         EventSystem eventSystem = Add<EventSystem>(Obj("EventSystem"));
         Add<LocalizationManager>(Obj("LocalizationManager"));
         Add<AudioManager>(Obj("AudioManager"));
@@ -46,7 +43,6 @@ public static class GameScene
         DialogueManager dialogueManager = Dialogues(uiManager);
         Hud(uiManager, scoreManager, dialogueManager);
         Player(gameManager);
-        Set(gameManager, "automaticCameraMovement", automaticCamera);
         Add<TaskManager>(Obj("TaskManager"));
         Tasks(gameManager, prefabs);
 
@@ -281,6 +277,9 @@ public static class GameScene
         PlayerMovement movement = Add<PlayerMovement>(player, "_cameraDirection", Quaternion.Euler(50, 0, 0), "_distance", 80f);
         PlayerInput input = Add<PlayerInput>(player);
         PlayerController controller = Add<PlayerController>(player, "playerInput", input, "playerMovement", movement);
+        Set(gameManager, "automaticCameraMovement", Add<AutomaticCameraMovement>(player, "_autoDistance", 80f, "_autoPos", new Vector3(500, 0, 470),
+            "_autoRot", Quaternion.Euler(50, 0, 0), "_cameraDirection", Quaternion.Euler(50, 0, 0)));
+        player.GetComponent<AutomaticCameraMovement>().enabled = false;
         IngameMenu menu = Object.FindObjectOfType<IngameMenu>();
         input.Bind("Player", "point", controller.OnMousePosition);
         input.Bind("Player", "point", controller.OnMouseMovement);

@@ -85,8 +85,8 @@ public static class MainMenuScene
         Add<MusicNode>(node, "beatsPerMinute", 120f, "lengthInBeats", 16, "activationProgress", 0);
         GameObject stem = Obj("Stem", node.transform);
         Add<MusicStem>(stem, "clip", Clip("theme", 8), "activationMoodMin", 0, "activationMoodMax", 1, "baseVolume", 1f, "fadeInTime", 2f, "fadeOutTime", 2f);
-        stem.AddComponent<AudioSource>();
-        stem.AddComponent<AudioSource>();
+        stem.AddComponent<AudioSource>().playOnAwake = false;
+        stem.AddComponent<AudioSource>().playOnAwake = false;
 
         GameObject ui = Obj("UISoundManager");
         var curve = AnimationCurve.Linear(0, 1, 1, 1);

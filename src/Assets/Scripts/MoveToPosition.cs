@@ -15,6 +15,7 @@ public class MoveToPosition : CarController
         IsBraking = false;
 
         Agent = GetComponent<NavMeshAgent>();
+        Rbody = GetComponent<Rigidbody>();
 
         Agent.updatePosition = false;
         Agent.updateRotation = false;
