@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -29,9 +30,22 @@ public abstract class GameTest : IDisposable
         Host.Start(seed);
         SceneManager.LoadScene(1);
         Do("wait 0.5");
-        for (int i = 0; i < 20 && DialogueManager.Instance.IsVisible; i++)
-            Do("key continue");
+        CloseDialogue();
         Do("wait 1");
+    }
+
+    // Continues the dialogue shown until it ends.
+    protected static void CloseDialogue()
+    {
+        for (int i = 0; i < 30 && DialogueManager.Instance.IsVisible; i++)
+            Do("key continue");
+    }
+
+    // The line of the dialogue just started, typed out at once.
+    protected static string Said()
+    {
+        Do("wait 0.5", "key continue");
+        return DialogueManager.Instance.IsVisible ? Get<Text>("DialogueText").text : null;
     }
 
     protected static T Get<T>(string name) => Host.Find(name).GetComponent<T>();

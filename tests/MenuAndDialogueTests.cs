@@ -28,12 +28,6 @@ public class MenuAndDialogueTests : GameTest
         Do("press Play", "key skip", "wait 0.6");
     }
 
-    static void CloseDialogue()
-    {
-        for (int i = 0; i < 20 && DialogueManager.Instance.IsVisible; i++)
-            Do("key continue");
-    }
-
     // The scene's 30 s hint delay, shortened, counted from now.
     static void HintDelay(float seconds)
     {

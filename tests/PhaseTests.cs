@@ -8,21 +8,6 @@ using Xunit;
 
 public class PhaseTests : GameTest
 {
-    // Continues whatever dialogue shows until it ends.
-    static void Talk()
-    {
-        Do("wait 0.4");
-        for (int i = 0; i < 30 && DialogueManager.Instance.IsVisible; i++)
-            Do("key continue");
-    }
-
-    // The text of the dialogue that has just started, typed out at once.
-    static string Said()
-    {
-        Do("wait 0.4", "key continue");
-        return DialogueManager.Instance.IsVisible ? Get<Text>("DialogueText").text : null;
-    }
-
     static string Text(string key) => LocalizationManager.Instance.GetLocalization(key);
 
     static string Small() => Host.Find("SmallDialogue") ? Get<Text>("SmallDialogueText").text : null;
@@ -32,7 +17,7 @@ public class PhaseTests : GameTest
     {
         UIManager.Instance.ShowExplodeButton();
         Do("press Explode");
-        Talk();
+        CloseDialogue();
     }
 
     // A task chosen as the player's click would choose it once the order allows, with its popup open.
@@ -76,12 +61,12 @@ public class PhaseTests : GameTest
             "click FieldBarriers", "press Answer1", "click RoadBarriers", "press Answer1", "wait 7");
         Assert.Equal(TaskPhase.Explosion, TaskManager.Instance.CurrentPhase);
         Assert.Equal(Text("_firstHalfDone"), Said());
-        Talk();
+        CloseDialogue();
         Assert.Contains("Explode: button", Do("look"));
         Do("press Explode");
         Assert.Equal(TaskPhase.PostBlast, TaskManager.Instance.CurrentPhase);
         Assert.Equal(Text("_secondHalf"), Said());
-        Talk();
+        CloseDialogue();
         Assert.Equal(Text("_checkRoad"), Small());
         var done = new List<int>();
         Do("click RoadBarriers", "press Answer2");
@@ -89,16 +74,16 @@ public class PhaseTests : GameTest
         Assert.Equal(Text("_checkPit"), Small());
         Do("click CollapsedRoad", "press Answer1", "wait 6");
         done.Add(TaskOrderManager.Instance.CompletedCount);
-        Talk();
+        CloseDialogue();
         Do("click Excavator", "press Answer1");
         done.Add(TaskOrderManager.Instance.CompletedCount);
         Assert.Equal(Text("_lastTask"), Said());
-        Talk();
+        CloseDialogue();
         Do("click Boulders", "press Answer1");
         Assert.Equal(new[] { 1, 2, 4 }, done);
         Assert.Equal(TaskPhase.Completed, TaskManager.Instance.CurrentPhase);
         Assert.Equal(Text("_end1"), Said());
-        Talk();
+        CloseDialogue();
         Assert.Contains("Score: \"80\"", Do("look"));
     }
 
@@ -109,7 +94,7 @@ public class PhaseTests : GameTest
         Blast();
         Do("click RoadBarriers", "press Answer2", "click CollapsedRoad", "press Answer2");
         Assert.Equal(Text("_collapsedRoadWrong"), Said());
-        Talk();
+        CloseDialogue();
         var road = Find<CollapsedRoad>();
         Transform excavator = Host.Find("Excavator").transform, pile = Host.Find("RoadPile").transform;
         Vector3 home = excavator.position;
@@ -138,7 +123,7 @@ public class PhaseTests : GameTest
         Assert.Equal("broken", renderer.material.name);
         Do("click RoadBarriers", "press Answer2", "click Excavator", "press Answer2");
         Assert.Equal(Text("_excavatorWrongB"), Said());
-        Talk();
+        CloseDialogue();
         Assert.False(repair.CompletedCorrectly);
         int score = Score;
         Do("press Answer1");
@@ -180,7 +165,7 @@ public class PhaseTests : GameTest
         Do("click " + shown[0], "press Answer1");
         Assert.False(swept.activeSelf);
         Assert.Equal(Text("_smallRocksWrong"), Said());
-        Talk();
+        CloseDialogue();
         Do("click " + shown[1], "press Answer2");
         Assert.True(left.activeSelf);
         Assert.Equal(Text("_smallRocksRight"), Small());
@@ -200,7 +185,7 @@ public class PhaseTests : GameTest
         Choose(boulders);
         Do("press Answer2");
         Assert.Equal(Text("_bouldersWrong"), Said());
-        Talk();
+        CloseDialogue();
         Do("press Answer1");
         Assert.True(boulders.CompletedCorrectly);
         Rigidbody boulder = Host.Find("Boulder1").GetComponent<Rigidbody>();
@@ -222,7 +207,7 @@ public class PhaseTests : GameTest
         int score = Score;
         Do("wait 2");
         Assert.Equal(score, Score); // paused while the dialogue shows
-        Talk();
+        CloseDialogue();
         Do("wait 1");
         Assert.Equal(score - 1, Score);
         Do("wait 8.5");
@@ -258,7 +243,7 @@ public class PhaseTests : GameTest
         Assert.Equal(TaskPhase.PreBlast, tasks.CurrentPhase);
         real[0].CompletedCorrectly = true;
         Assert.Equal(TaskPhase.Explosion, tasks.CurrentPhase);
-        Talk();
+        CloseDialogue();
         Do("click RoadBarriers");
         Assert.Null(tasks.SelectedTaskObject);
         Do("press Explode");
@@ -266,7 +251,7 @@ public class PhaseTests : GameTest
         Assert.All(tasks.PostBlastTasks, t => Assert.True(t.enabled));
         Assert.True(Host.Find("CollapsedRoad").GetComponent<MeshRenderer>().enabled);
         Assert.NotNull(Host.Find("Boulder1"));
-        Talk();
+        CloseDialogue();
         Do("move RoadBarriers");
         Assert.IsType<BarrierPostblastTask>(tasks.HighlightedTask);
         Do("click RoadBarriers");
@@ -285,14 +270,14 @@ public class PhaseTests : GameTest
             Do("click " + task);
             Assert.Equal(Text("_roadFirst"), Said());
             Assert.Null(TaskManager.Instance.SelectedTaskObject);
-            Talk();
+            CloseDialogue();
         }
         Do("click RoadBarriers", "press Answer2");
         Assert.Equal(1, order.CompletedCount);
         Do("click Excavator", "press Answer1");
         Assert.Equal(Text("_checkRest"), Said());
         Assert.Equal(1, order.CompletedCount);
-        Talk();
+        CloseDialogue();
         Do("click CollapsedRoad", "press Answer1", "wait 6");
         Assert.Equal(Text("_lastTask"), Said());
         Assert.Equal(4, order.CompletedCount);

@@ -7,12 +7,6 @@ using Xunit;
 
 public class TaskTests : GameTest
 {
-    static void Continue()
-    {
-        for (int i = 0; i < 20 && DialogueManager.Instance.IsVisible; i++)
-            Do("key continue");
-    }
-
     static TaskObject Task(string name) => Get<TaskObject>(name);
 
     static string Shown(string name) => Get<Text>(name)?.text;
@@ -22,13 +16,6 @@ public class TaskTests : GameTest
     // The task's records in order: answer number and + for right, - for wrong.
     static string History(string task)
         => string.Join(" ", TaskHistoryManager.Instance.GetHistoryData(Task(task))?.Select(d => d.TaskNumber + (d.CorrectAnswer ? "+" : "-")) ?? new string[0]);
-
-    // The line a big dialogue says, typed out at once.
-    static string Said()
-    {
-        Do("wait 0.5", "key continue");
-        return Shown("DialogueText");
-    }
 
     static bool Highlighted(string task, Color color)
     {
@@ -133,7 +120,7 @@ public class TaskTests : GameTest
     {
         StartGame();
         Do("click Workers", "press Answer2");
-        Continue();
+        CloseDialogue();
         Do("hover Handle");
         Assert.Equal("Työntekijät", Shown("ProgressTaskName"));
         Assert.Equal(new[] { "A Lähetä työntekijät suojapaikkaan", "B Anna heidän jatkaa töitä", "C Lähetä heidät konttien luo" }, Rows("Option"));
@@ -158,7 +145,7 @@ public class TaskTests : GameTest
         Assert.Equal("Oikein, kuuset saavat jäädä.", Shown("SmallDialogueText"));
         Do("press Answer2");
         Assert.Equal("Kuusia ei tarvitse kaataa.", Said());
-        Continue();
+        CloseDialogue();
         Do("press Answer3");
         Assert.Equal("Kuusia ei tarvitse siirtää.", Said());
         Assert.Equal("1+ 2- 3-", History("Spruces"));
@@ -173,7 +160,7 @@ public class TaskTests : GameTest
         Do("click ReindeerHerd", "press Answer2");
         Assert.Equal("2-", History("ReindeerHerd"));
         Assert.Equal("Porot eivät saa jäädä vaara-alueelle.", Said());
-        Continue();
+        CloseDialogue();
         Do("press Answer1");
         Assert.Equal(TaskMode.Move, TaskManager.Instance.TaskMode);
         Assert.True(Get<MeshRenderer>("ReindeerPasture").enabled);
@@ -261,10 +248,10 @@ public class TaskTests : GameTest
         StartGame();
         Do("click Workers", "press Answer2");
         Assert.Equal("Työntekijät eivät saa jäädä vaara-alueelle.", Said());
-        Continue();
+        CloseDialogue();
         Do("press Answer3");
         Assert.Equal("Kontit ovat liian lähellä.", Said());
-        Continue();
+        CloseDialogue();
         foreach (GameObject worker in Task("Workers").TaskObjectList)
             worker.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(new Vector3(540, 0, 470)); // 30 m from the shelter, to keep the run short
         Do("press Answer1", "wait 1");
@@ -282,9 +269,9 @@ public class TaskTests : GameTest
     {
         StartGame();
         Do("click Spruces", "press Answer2");
-        Continue();
+        CloseDialogue();
         Do("press Answer2");
-        Continue();
+        CloseDialogue();
         TaskObject spruces = Task("Spruces");
         TaskData record = Assert.Single(TaskHistoryManager.Instance.GetHistoryData(spruces));
         Assert.Equal(new[] { spruces.gameObject }, record.TaskGameObjectList);
@@ -302,7 +289,7 @@ public class TaskTests : GameTest
     {
         StartGame();
         Do("click Workers", "press Answer2");
-        Continue();
+        CloseDialogue();
         Do("click FieldBarriers", "press Answer1", "wait 1");
         Assert.Equal(new[] { "Disabled", "Pressed" }, new[] { Trigger(1), Trigger(2) });
         Assert.Equal(0, Fill);
@@ -310,7 +297,7 @@ public class TaskTests : GameTest
         Assert.Equal("Pressed", Trigger(1));
         Assert.Equal(0.25f, Fill, 3);
         Do("press Answer3");
-        Continue();
+        CloseDialogue();
         Assert.Equal("Pressed", Trigger(1));
         Assert.Equal(0.25f, Fill, 3);
         Assert.Null(Trigger(3));
@@ -321,7 +308,7 @@ public class TaskTests : GameTest
     {
         StartGame();
         Do("click Spruces", "press Answer2");
-        Continue();
+        CloseDialogue();
         Assert.True(Visible("Answer2Wrong"));
         Assert.True(Visible("Answer3Letter"));
         Do("click FieldBarriers");
