@@ -1,5 +1,7 @@
 // Jobs 6-9 and 13: selecting, answering, move, build and dig tasks, the progress and hover panels; then the task rules they rest on.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -416,4 +418,30 @@ public class TaskTests : GameTest
         Assert.False(Get<MeshRenderer>("PitBottom").enabled);
         Assert.Null(CursorName);
     }
+
+    [Fact]
+    public void CompletingATaskLogsNoError()
+    {
+        StartGame();
+        TextWriter error = Console.Error;
+        var log = new StringWriter();
+        Console.SetError(log);
+        Do("click FieldBarriers", "press Answer1", "wait 0.1");
+        Console.SetError(error);
+        Assert.True(Task("FieldBarriers").CompletedCorrectly);
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
+    public void AGateTaskSwingsItsBeamToTheAnswer()
+    {
+        StartGame();
+        GameObject beam = Builder.Obj("Beam");
+        NewTask<TaskOpenClose>("Gate", "beamObject", beam);
+        Do("click Gate", "press Answer2", "wait 2");
+        Assert.InRange(beam.transform.eulerAngles.z, 89, 91);
+        Do("press Answer1", "wait 2");
+        Assert.True(Quaternion.Angle(beam.transform.rotation, Quaternion.identity) < 1);
+    }
+
 }
