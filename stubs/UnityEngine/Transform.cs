@@ -90,8 +90,6 @@ namespace UnityEngine
                 Engine.Deactivate(gameObject);
         }
 
-        public int GetSiblingIndex() => parentField == null ? 0 : parentField.children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (parentField == null)

@@ -12,12 +12,11 @@ namespace UnityEngine
         U = 117
     }
 
-    // Down/Up edges last from the host's change until the end of the next frame; "Mouse X"/"Mouse Y" and the scroll are per-frame deltas.
+    // Down/Up edges last from the host's change until the end of the next frame; the scroll is a per-frame delta; no axis is moved.
     public static class Input
     {
         static readonly bool[] buttons = new bool[3], buttonsDown = new bool[3], buttonsUp = new bool[3];
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
@@ -45,16 +44,13 @@ namespace UnityEngine
                 keys.Remove(key);
         }
 
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
+        public static float GetAxis(string axisName) => 0f;
 
         internal static void EndFrame()
         {
             System.Array.Clear(buttonsDown);
             System.Array.Clear(buttonsUp);
             keysDown.Clear();
-            axes.Remove("Mouse X");
-            axes.Remove("Mouse Y");
             mouseScrollDelta = Vector2.zero;
         }
 
@@ -63,7 +59,6 @@ namespace UnityEngine
             EndFrame();
             System.Array.Clear(buttons);
             keys.Clear();
-            axes.Clear();
             mousePosition = Vector3.zero;
         }
     }
