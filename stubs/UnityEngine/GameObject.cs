@@ -100,10 +100,11 @@ namespace UnityEngine
             return default;
         }
 
+        // Trigger messages, sent to disabled behaviours too, as Unity does.
         internal void SendMessageToComponents(string method, object arg)
         {
             foreach (Component c in components.ToList())
-                if (!c.destroyed && c.IsEnabled)
+                if (!c.destroyed)
                     Engine.Call(c, method, arg);
         }
     }
