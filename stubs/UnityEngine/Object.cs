@@ -69,17 +69,17 @@ namespace UnityEngine
             }
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false, null);
+        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, null, false, parent);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, null, parent);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => Instantiate(original, (position, rotation), true, null);
+            => Instantiate(original, (position, rotation), null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => Instantiate(original, (position, rotation), true, parent);
+            => Instantiate(original, (position, rotation), parent);
 
-        static T Instantiate<T>(T original, (Vector3, Quaternion)? pose, bool worldPose, Transform parent) where T : Object
+        static T Instantiate<T>(T original, (Vector3, Quaternion)? pose, Transform parent) where T : Object
         {
             GameObject source = original as GameObject ?? (original as Component).gameObject;
             GameObject clone = Clone(source, parent, pose);
