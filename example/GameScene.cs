@@ -494,6 +494,7 @@ public static class GameScene
             end.GetComponent<BoxCollider>().isTrigger = true;
         }
         GameObject car = Box("Car", null, new Vector3(300, 0.5f, 557), new Vector3(2, 1, 4), TaskLayer);
+        Add<Rigidbody>(car, "isKinematic", true);
         Add<NavMeshAgent>(car);
         GameObject horn = Obj("Horn", car.transform);
         GameObject anger = Obj("Anger", car.transform);

@@ -74,12 +74,14 @@ public static class Host
     }
 
     // NAME, or NAME#2 for the second of that name; a copy answers to its original's name too.
-    public static GameObject Find(string name)
+    static IEnumerable<GameObject> Named(string name)
     {
         string[] parts = name.Split('#');
         int skip = parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0;
-        return Shown().Where(go => go.name == parts[0] || go.name == parts[0] + "(Clone)").Skip(skip).FirstOrDefault();
+        return Shown().Where(go => go.name == parts[0] || go.name == parts[0] + "(Clone)").Skip(skip);
     }
+
+    public static GameObject Find(string name) => Named(name).FirstOrDefault();
 
     // What a player sees: on the screen and not transparent.
     static bool Visible(GameObject go)
@@ -92,7 +94,7 @@ public static class Host
         return p.x + rect.sizeDelta.x / 2 > 0 && p.x - rect.sizeDelta.x / 2 < Screen.width && p.y + rect.sizeDelta.y / 2 > 0 && p.y - rect.sizeDelta.y / 2 < Screen.height;
     }
 
-    static T Find<T>(string name) where T : Behaviour => Shown().Where(go => go.name == name).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null && c.enabled);
+    static T Find<T>(string name) where T : Behaviour => Named(name).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null && c.enabled);
 
     static string Look()
     {
@@ -140,7 +142,7 @@ public static class Host
 
     static string Set(string arg)
     {
-        string[] parts = arg.Split(' ');
+        string[] parts = arg.Split(' ', 2);
         if (Find<Slider>(parts[0]) is Slider slider)
             slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture);
         else if (Find<Dropdown>(parts[0]) is Dropdown dropdown)

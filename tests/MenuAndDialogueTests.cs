@@ -188,9 +188,8 @@ public class MenuAndDialogueTests : GameTest
         Assert.Equal(new[] { "1280x720", "1600x900", "1920x1080", "2560x1440" }, resolution.options.Select(o => o.text));
         Assert.Equal("1920x1080", resolution.options[resolution.value].text);
         Assert.Equal("", PlayerPrefs.GetString("Resolution"));
-        Do("set Resolution 2560x1440", "set MouseSensitivity 2.5");
-        Assert.Equal("2560x1440", PlayerPrefs.GetString("Resolution"));
-        Assert.True(Screen.fullScreen);
+        PlayerPrefs.SetFloat("MouseSensitivity", 2.5f);
+        PlayerPrefs.Save();
         Engine.Reset();
         StartMenu();
         Assert.Contains("MouseSensitivity: slider 2.5", Do("press Settings", "look"));

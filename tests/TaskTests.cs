@@ -334,7 +334,7 @@ public class TaskTests : GameTest
         herd[0].transform.position = new Vector3(480, 1, 525);
         Do("wait 0.1");
         Assert.False(Task("ReindeerHerd").CompletedCorrectly);
-        pasture.InsideArea = false;
+        Builder.Set(pasture, "_insideArea", false);
         Do("wait 0.1");
         Assert.False(Task("ReindeerHerd").CompletedCorrectly);
         foreach (GameObject reindeer in herd)
@@ -426,8 +426,14 @@ public class TaskTests : GameTest
         TextWriter error = Console.Error;
         var log = new StringWriter();
         Console.SetError(log);
-        Do("click FieldBarriers", "press Answer1", "wait 0.1");
-        Console.SetError(error);
+        try
+        {
+            Do("click FieldBarriers", "press Answer1", "wait 0.1");
+        }
+        finally
+        {
+            Console.SetError(error);
+        }
         Assert.True(Task("FieldBarriers").CompletedCorrectly);
         Assert.DoesNotContain("Exception", log.ToString());
     }

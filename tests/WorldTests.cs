@@ -422,7 +422,7 @@ public class WorldTests : GameTest
     public void ClickToDriveCarAndClickToWalkAgentGoToTheClickOnlyWhenSelected()
     {
         StartMenu();
-        MoveToPosition drive = Car(out _);
+        MoveToPosition drive = Car(out WheelCollider[] wheels);
         GameObject walker = Obj("Walker", null, new Vector3(500, 0, 470));
         Add<NavMeshAgent>(walker, "speed", 10f);
         MoveDestination walk = Add<MoveDestination>(walker);
@@ -434,23 +434,12 @@ public class WorldTests : GameTest
         Click(new Vector3(505, 0, 480));
         Assert.True(drive.IsMoving);
         Assert.Equal(480, drive.TargetPos.z, 1);
+        Assert.All(wheels, w => Assert.Equal(100, w.motorTorque));
         Do("wait 2");
         Assert.True(Vector3.Distance(walker.transform.position, new Vector3(505, 0, 480)) < 0.5f);
         drive.transform.position = new Vector3(505, 0, 478);
         Do("wait 0.05");
         Assert.False(drive.IsMoving);
-    }
-
-    [Fact]
-    public void ClickToDriveCarPowersWheelsAndBrakesAtTarget()
-    {
-        StartMenu();
-        MoveToPosition drive = Car(out WheelCollider[] wheels);
-        drive.IsSelected = true;
-        Click(new Vector3(500, 0, 480));
-        Assert.All(wheels, w => Assert.Equal(100, w.motorTorque));
-        drive.transform.position = new Vector3(500, 0, 478);
-        Do("wait 0.05");
         Assert.All(wheels, w => Assert.Equal((0f, 150f), (w.motorTorque, w.brakeTorque)));
     }
 

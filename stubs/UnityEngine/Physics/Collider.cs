@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         // World axis-aligned box around the collider's (possibly rotated) local box.
         public Bounds bounds

@@ -117,7 +117,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
                     Collider a = boxes[i].collider, b = boxes[j].collider;
-                    if (!a.isTrigger && !b.isTrigger || ReferenceEquals(a.gameObject, b.gameObject))
+                    if (!a.isTrigger && !b.isTrigger || ReferenceEquals(a.gameObject, b.gameObject) || a.attachedRigidbody == null && b.attachedRigidbody == null)
                         continue;
                     if (!Overlap(boxes[i].min, boxes[i].max, boxes[j].min, boxes[j].max))
                         continue;
@@ -170,7 +170,7 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; }
-        public Transform transform => collider == null ? null : collider.transform;
+        public Transform transform => collider == null ? null : collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform;
     }
 
     public struct LayerMask

@@ -72,7 +72,9 @@ namespace UnityEngine.SceneManagement
                         f.SetValue(c, "");
                     else if (type.IsArray)
                         f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
-                    else if (type.IsClass && !type.IsAbstract && (type.IsGenericType || type == typeof(AnimationCurve) || type.IsDefined(typeof(SerializableAttribute))))
+                    else if (type == typeof(AnimationCurve))
+                        f.SetValue(c, new AnimationCurve());
+                    else if (type.IsClass && !type.IsAbstract && (type.IsGenericType || type.IsDefined(typeof(SerializableAttribute))))
                         f.SetValue(c, Activator.CreateInstance(type));
                 }
         }

@@ -10,7 +10,7 @@ public class TargetObject : MonoBehaviour
     private Renderer[] _renderers;
 
     public TaskObject TaskObject { get => _taskObject; set => _taskObject = value; }
-    public bool InsideArea { get => _insideArea; set => _insideArea = value; }
+    public bool InsideArea { get => _insideArea; }
     public Collider ObjectCollider { get => _objectCollider; }
 
     private void Awake()
