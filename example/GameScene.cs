@@ -300,14 +300,17 @@ public static class GameScene
         Set(gameManager, "playerMovement", movement);
     }
 
-    // A task: its clickable object (layer 10) with a TaskController, its answers, hint and dialogues as translation keys.
+    // A task: its answers, hint and dialogues as translation keys.
+    static T Answers<T>(GameObject go, TaskPhase phase, int incorrectAnswers, string key, params Dialogue[] incorrect) where T : TaskObject
+        => Add<T>(go, "_taskPhase", phase, "_incorrectAnswerCount", incorrectAnswers, "_taskName", key, "_correctTask", key + "A",
+            "_incorrectTask", new[] { key + "B", key + "C" }, "_taskHint", key + "Hint",
+            "_correctDialogue", Dialogue(go.name + "Right", (Roosa, Mood.Excited, key + "Right")), "_incorrectDialogues", new List<Dialogue>(incorrect));
+
+    // A task on its own clickable object (layer 10), with a TaskController.
     static T Task<T>(string name, Vector3 position, Vector3 size, TaskPhase phase, int incorrectAnswers, string key, params Dialogue[] incorrect) where T : TaskObject
     {
-        GameObject go = Box(name, null, position, size, TaskLayer);
-        T task = Add<T>(go, "_taskPhase", phase, "_incorrectAnswerCount", incorrectAnswers, "_taskName", key, "_correctTask", key + "A",
-            "_incorrectTask", new[] { key + "B", key + "C" }, "_taskHint", key + "Hint",
-            "_correctDialogue", Dialogue(name + "Right", (Roosa, Mood.Excited, key + "Right")), "_incorrectDialogues", new List<Dialogue>(incorrect));
-        Add<TaskController>(go, "taskObjects", new List<TaskObject> { task });
+        T task = Answers<T>(Box(name, null, position, size, TaskLayer), phase, incorrectAnswers, key, incorrect);
+        Add<TaskController>(task.gameObject, "taskObjects", new List<TaskObject> { task });
         return task;
     }
 
@@ -410,9 +413,9 @@ public static class GameScene
         // Post-blast: the road barriers again, the collapsed road, the excavator's repair, the small rocks and the boulders at the pit bottom.
         GameObject afterBlast = Obj("RoadBarriersAfterBlast", barrier.transform);
         Add<MeshFilter>(afterBlast, "mesh", new Mesh());
-        BarrierPostblastTask barrierPost = Add<BarrierPostblastTask>(afterBlast, "_taskPhase", TaskPhase.PostBlast, "_incorrectAnswerCount", 1,
-            "_taskName", "_roadBarriersAfter", "_correctTask", "_roadBarriersAfterA", "_incorrectTask", new[] { "_roadBarriersAfterB", "" },
-            "_taskHint", "_roadBarriersAfterHint", "taskObjectList", barriers, "_noCarZone", zone.GetComponent<Collider>());
+        BarrierPostblastTask barrierPost = Answers<BarrierPostblastTask>(afterBlast, TaskPhase.PostBlast, 1, "_roadBarriersAfter");
+        Set(barrierPost, "taskObjectList", barriers);
+        Set(barrierPost, "_noCarZone", zone.GetComponent<Collider>());
         Set(barrier.GetComponent<TaskController>(), "taskObjects", new List<TaskObject> { barrier, barrierPost });
 
         CollapsedRoad road = Task<CollapsedRoad>("CollapsedRoad", new Vector3(520, 0.5f, 535), new Vector3(8, 1, 4), TaskPhase.PostBlast, 1, "_collapsedRoad", Wrong("_collapsedRoadWrong"));
@@ -429,18 +432,15 @@ public static class GameScene
         });
         Add<NavMeshAgent>(excavator, "speed", 15f);
         Add<ExcavatorNavMesh>(excavator);
-        ExcavatorPostblastTask repair = Add<ExcavatorPostblastTask>(excavator, "_taskPhase", TaskPhase.PostBlast, "_incorrectAnswerCount", 1,
-            "_taskName", "_excavator", "_correctTask", "_excavatorA", "_incorrectTask", new[] { "_excavatorB", "" }, "_taskHint", "_excavatorHint",
-            "_correctDialogue", Dialogue("ExcavatorRight", (Roosa, Mood.Excited, "_excavatorRight")),
-            "_incorrectDialogues", new List<Dialogue> { Wrong("_excavatorWrongB"), Wrong("_excavatorWrongA") },
-            "_brokenMaterial", new Material { name = "broken" }, "repairSound", Source(Obj("RepairSound", excavator.transform), Clip("repair", 2)));
+        ExcavatorPostblastTask repair = Answers<ExcavatorPostblastTask>(excavator, TaskPhase.PostBlast, 1, "_excavator", Wrong("_excavatorWrongB"), Wrong("_excavatorWrongA"));
+        Set(repair, "_brokenMaterial", new Material { name = "broken" });
+        Set(repair, "repairSound", Source(Obj("RepairSound", excavator.transform), Clip("repair", 2)));
         Highlight(excavator);
         Add<TaskController>(excavator, "taskObjects", new List<TaskObject> { repair });
 
-        SmallRocksTask rocks = Add<SmallRocksTask>(Obj("SmallRocks", null, new Vector3(490, 0.5f, 485)), "_taskPhase", TaskPhase.PostBlast, "_incorrectAnswerCount", 1,
-            "_taskName", "_smallRocks", "_correctTask", "_smallRocksA", "_incorrectTask", new[] { "_smallRocksB", "" }, "_taskHint", "_smallRocksHint",
-            "_correctDialogue", Dialogue("SmallRocksRight", (Roosa, Mood.Excited, "_smallRocksRight")),
-            "_incorrectDialogues", new List<Dialogue> { Wrong("_smallRocksWrong") }, "bluffObject", true, "multipleTasks", true);
+        SmallRocksTask rocks = Answers<SmallRocksTask>(Obj("SmallRocks", null, new Vector3(490, 0.5f, 485)), TaskPhase.PostBlast, 1, "_smallRocks", Wrong("_smallRocksWrong"));
+        Set(rocks, "bluffObject", true);
+        Set(rocks, "multipleTasks", true);
         Add<MeshFilter>(rocks.gameObject, "mesh", new Mesh());
         var rockList = new List<GameObject>();
         for (int i = 0; i < 4; i++)
