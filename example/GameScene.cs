@@ -243,10 +243,10 @@ public static class GameScene
         Button("Help", canvas, 1860, 980, "_help", menu.OpenMenu);
         Button("OpenWiki", wikiMenu.transform, 960, 620, "_wiki", menu.OpenWiki);
         Button("OpenInstructions", wikiMenu.transform, 960, 540, "_instructions", menu.OpenInstructions);
-        Button("CloseHelp", wikiMenu.transform, 960, 460, "_close", menu.CloseAll);
+        MainMenuScene.Clicking(Button("CloseHelp", wikiMenu.transform, 960, 460, "_close", menu.CloseAll), s => s.PlayCancelSound);
         GameObject instructions = Ui("Instructions", wikiMenu.transform, 960, 540, 800, 600);
         Text("InstructionsText", instructions.transform, 960, 600, "_instructionsText");
-        Button("CloseInstructions", instructions.transform, 960, 300, "_close", menu.CloseInstructions);
+        MainMenuScene.Clicking(Button("CloseInstructions", instructions.transform, 960, 300, "_close", menu.CloseInstructions), s => s.PlayCancelSound);
         instructions.SetActive(false);
         GameObject wiki = Ui("Wiki", wikiMenu.transform, 960, 540, 800, 800);
         GameObject content = Ui("WikiContent", wiki.transform, 960, 540, 600, 1500);
@@ -258,12 +258,15 @@ public static class GameScene
             titles.Add((RectTransform)title.transform);
         }
         WikiPanel panel = Add<WikiPanel>(wiki, "_contentPanel", content.transform, "_contentTitles", titles);
+        Scrollbar scrollbar = Add<Scrollbar>(Ui("WikiScrollbar", wiki.transform, 1340, 540, 20, 800));
+        UISound scrollSound = Add<UISound>(scrollbar.gameObject);
+        scrollbar.onValueChanged.AddListener(_ => scrollSound.PlayScrollbarMoveSound(scrollbar));
         for (int i = 0; i < 3; i++)
         {
             int section = i;
             Button("GoToSection" + (i + 1), wiki.transform, 1460, 800 - i * 60, "_wikiSection" + (i + 1), () => panel.JumpToPosition(section));
         }
-        Button("CloseWiki", wiki.transform, 1460, 200, "_close", menu.CloseWiki);
+        MainMenuScene.Clicking(Button("CloseWiki", wiki.transform, 1460, 200, "_close", menu.CloseWiki), s => s.PlayCancelSound);
         wiki.SetActive(false);
         wikiMenu.SetActive(false);
         Set(menu, "_wikiContainer", wiki);

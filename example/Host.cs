@@ -50,7 +50,13 @@ public static class Host
             case "up":
                 return Select(InputActionPhase.Canceled) ?? "";
             case "key":
-                return Key(arg);
+                return Key(arg, true, true);
+            case "hold":
+                return Key(arg, true, false);
+            case "release":
+                return Key(arg, false, true);
+            case "where":
+                return Where(arg);
             case "quit":
                 Application.Quit();
                 return "";
@@ -83,7 +89,7 @@ public static class Host
 
     public static GameObject Find(string name) => Named(name).FirstOrDefault();
 
-    // What a player sees: on the screen and not transparent.
+    // What a player sees: on the screen and not transparent. The UI keeps its reference resolution, 1920x1080, on any screen, as a Canvas Scaler keeps it.
     static bool Visible(GameObject go)
     {
         var rect = go.transform as RectTransform;
@@ -91,7 +97,7 @@ public static class Host
         if (rect == null || (graphic != null && graphic.color.a < 0.01f))
             return false;
         Vector3 p = rect.position;
-        return p.x + rect.sizeDelta.x / 2 > 0 && p.x - rect.sizeDelta.x / 2 < Screen.width && p.y + rect.sizeDelta.y / 2 > 0 && p.y - rect.sizeDelta.y / 2 < Screen.height;
+        return p.x + rect.sizeDelta.x / 2 > 0 && p.x - rect.sizeDelta.x / 2 < 1920 && p.y + rect.sizeDelta.y / 2 > 0 && p.y - rect.sizeDelta.y / 2 < 1080;
     }
 
     static T Find<T>(string name) where T : Behaviour => Named(name).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null && c.enabled);
@@ -114,6 +120,8 @@ public static class Host
                 shown = "toggle " + (toggle.isOn ? "on" : "off");
             else if (go.GetComponent<Slider>() is Slider slider)
                 shown = "slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture);
+            else if (go.GetComponent<Scrollbar>() is Scrollbar scrollbar)
+                shown = "scrollbar " + scrollbar.value.ToString("0.##", CultureInfo.InvariantCulture);
             else if (go.GetComponent<Dropdown>() is Dropdown dropdown)
                 shown = $"dropdown \"{(dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "")}\"";
             else if (go.GetComponent<Text>() is Text label && label.enabled && label.text != "" && !labels.Contains(label))
@@ -125,7 +133,19 @@ public static class Host
         }
         if (Cursor.currentTexture != null)
             text.Append("\ncursor: " + Cursor.currentTexture.name);
+        string sounds = string.Join(", ", Shown().SelectMany(go => go.GetComponents<AudioSource>()).Where(s => s.isPlaying).Select(s => s.clip.name));
+        if (sounds != "")
+            text.Append("\nsounds: " + sounds);
         return text.ToString();
+    }
+
+    // A world object's position.
+    static string Where(string name)
+    {
+        if (Find(name) is not GameObject found)
+            return "no " + name;
+        Vector3 p = found.transform.position;
+        return string.Format(CultureInfo.InvariantCulture, "{0}: ({1:0.0}, {2:0.0}, {3:0.0})", found.name, p.x, p.y, p.z);
     }
 
     static string Press(string name)
@@ -145,13 +165,15 @@ public static class Host
         string[] parts = arg.Split(' ', 2);
         if (Find<Slider>(parts[0]) is Slider slider)
             slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture);
+        else if (Find<Scrollbar>(parts[0]) is Scrollbar scrollbar)
+            scrollbar.value = float.Parse(parts[1], CultureInfo.InvariantCulture);
         else if (Find<Dropdown>(parts[0]) is Dropdown dropdown)
         {
             int index = dropdown.options.FindIndex(o => o.text == parts[1]);
             dropdown.value = index >= 0 ? index : int.Parse(parts[1]);
         }
         else
-            return "no slider or dropdown " + parts[0];
+            return "no slider, scrollbar or dropdown " + parts[0];
         Engine.Frame();
         return "";
     }
@@ -174,7 +196,7 @@ public static class Host
 
     static PlayerInput Input => UnityEngine.Object.FindObjectsOfType<PlayerInput>().FirstOrDefault(p => p.enabled);
 
-    // The mouse goes to the object's point on screen: the position actions, then a small mouse move (the hover check).
+    // The mouse goes to the object's point on screen: the position actions, then a small mouse move for a frame (the hover check; a rotation while rotate is held).
     static string Point(string name)
     {
         GameObject target = Find(name);
@@ -186,26 +208,47 @@ public static class Host
         UnityEngine.Input.mousePosition = position;
         Input?.Trigger("point", InputActionPhase.Performed, position);
         Input?.Trigger("delta", InputActionPhase.Started, Vector2.one);
-        Input?.Trigger("delta", InputActionPhase.Canceled, Vector2.zero);
         Engine.Frame();
+        Input?.Trigger("delta", InputActionPhase.Canceled, Vector2.zero);
         return null;
     }
 
+    // Select, and the legacy left mouse button with it.
     static string Select(InputActionPhase phase)
     {
+        UnityEngine.Input.SetMouseButton(0, phase == InputActionPhase.Started);
         Input?.Trigger("select", phase, phase == InputActionPhase.Canceled ? 0f : 1f);
         Engine.Frame();
         return null;
     }
 
-    static string Key(string action)
+    // An action of the current map with the value given (1 when none, a 2-D vector for two numbers), else the legacy key of that name: pressed, released, or both.
+    static string Key(string arg, bool press, bool release)
     {
-        if (Input == null || !Input.Trigger(action, InputActionPhase.Started, 1f))
-            return $"no action {action} now";
-        Input.Trigger(action, InputActionPhase.Performed, 1f);
-        Engine.Frame();
-        Input?.Trigger(action, InputActionPhase.Canceled, 0f);
-        Engine.Frame();
+        string[] words = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string name = words.FirstOrDefault() ?? "";
+        float[] numbers = words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+        object value = numbers.Length > 1 ? new Vector2(numbers[0], numbers[1]) : numbers.Length > 0 ? numbers[0] : 1f;
+        bool action = Input != null && Input.Trigger(name, press ? InputActionPhase.Started : InputActionPhase.Canceled, press ? value : 0f);
+        KeyCode key = KeyCode.None;
+        if (!action && !Enum.TryParse(name, out key))
+            return $"no action or key {name} now";
+        if (press)
+        {
+            if (action)
+                Input.Trigger(name, InputActionPhase.Performed, value);
+            else
+                UnityEngine.Input.SetKey(key, true);
+            Engine.Frame();
+        }
+        if (release)
+        {
+            if (!action)
+                UnityEngine.Input.SetKey(key, false);
+            else if (press)
+                Input?.Trigger(name, InputActionPhase.Canceled, 0f);
+            Engine.Frame();
+        }
         return "";
     }
 }

@@ -35,21 +35,23 @@ public static class MainMenuScene
         Image fiSelected = Image("FinnishSelected", panel.transform, 760, 680);
         Image enSelected = Image("EnglishSelected", panel.transform, 1160, 680);
         Add<Settings>(Obj("SettingsMenu"), "settingsPanel", panel, "fiButton", fi, "fiButtonHighlightImage", fiSelected,
-            "enButton", en, "enButtonHighlightImage", enSelected, "exitButton", Button("CloseSettings", panel.transform, 960, 260, "_close"),
+            "enButton", en, "enButtonHighlightImage", enSelected, "exitButton", Clicking(Button("CloseSettings", panel.transform, 960, 260, "_close"), s => s.PlayCancelSound),
             "settingsPanelAnimation", Add<Animation>(panel), "gameIntroVideo", video);
         VideoSettingsPanel(panel.transform);
         panel.SetActive(false);
 
-        Add<MainMenu>(Obj("MainMenu"), "playButton", Clicking(Button("Play", canvas, 960, 600, "_play")),
+        Add<MainMenu>(Obj("MainMenu"), "playButton", Clicking(Button("Play", canvas, 960, 600, "_play"), s => s.PlayConfirmSound),
             "settingsButton", Clicking(Button("Settings", canvas, 960, 520, "_settingsButton")),
             "exitButton", Clicking(Button("Exit", canvas, 960, 440, "_exit")),
             "settings", Object.FindObjectOfType<Settings>(), "gameIntroVideo", video);
         Add<versionNumber>(Add<Text>(Ui("Version", canvas, 1850, 30)).gameObject);
     }
 
-    static Button Clicking(Button button)
+    // A UISound on the button, played on its click: the click sound, or the one given (confirm, cancel).
+    public static Button Clicking(Button button, System.Func<UISound, UnityEngine.Events.UnityAction> sound = null)
     {
-        button.onClick.AddListener(Add<UISound>(button.gameObject).PlayButtonClickSound);
+        UISound uiSound = Add<UISound>(button.gameObject);
+        button.onClick.AddListener(sound?.Invoke(uiSound) ?? uiSound.PlayButtonClickSound);
         return button;
     }
 
@@ -68,8 +70,10 @@ public static class MainMenuScene
         Dropdown resolution = Add<Dropdown>(Ui("Resolution", panel, 1060, 440));
         resolution.onValueChanged.AddListener(_ => settings.ChangeResolution(resolution));
         Text("MouseSensitivityLabel", panel, 760, 360, "_mouseSensitivity");
-        Slider mouse = Add<Slider>(Ui("MouseSensitivity", panel, 1060, 360), "minValue", 0.1f, "maxValue", 3f);
+        Slider mouse = Add<Slider>(Ui("MouseSensitivity", panel, 1060, 360), "minValue", 0.1f, "maxValue", 3f, "value", 1f);
         mouse.onValueChanged.AddListener(_ => settings.SetMouseSensitivity(mouse));
+        UISound mouseSound = Add<UISound>(mouse.gameObject);
+        mouse.onValueChanged.AddListener(_ => mouseSound.PlaySliderMoveSound(mouse));
         Set(settings, "_toggleFullscreen", fullScreen);
         Set(settings, "_dropdownQuality", quality);
         Set(settings, "_dropdownResolution", resolution);
@@ -90,9 +94,13 @@ public static class MainMenuScene
 
         GameObject ui = Obj("UISoundManager");
         var curve = AnimationCurve.Linear(0, 1, 1, 1);
-        Add<UISoundManager>(ui, "commonUISource", Source(ui), "playerFeedbackSource", ui.AddComponent<AudioSource>(),
+        AudioSource common = Source(ui), dragLoop = ui.AddComponent<AudioSource>();
+        dragLoop.clip = Clip("drag_loop");
+        dragLoop.loop = true;
+        Add<UISoundManager>(ui, "commonUISource", common, "playerFeedbackSource", ui.AddComponent<AudioSource>(),
             "progressBarFillSource", ui.AddComponent<AudioSource>(), "playerObjectHandlingSource", ui.AddComponent<AudioSource>(),
-            "playerObjectDragLoopSource", Add<AudioSource>(ui, "clip", Clip("drag_loop"), "loop", true),
+            "playerObjectDragLoopSource", dragLoop, "buttonHoverVolume", 0.8f, "buttonClickVolume", 0.8f, "sliderVolume", 0.8f,
+            "menuOpenVolume", 0.8f, "menuCloseVolume", 0.8f, "confirmVolume", 0.8f, "cancelVolume", 0.8f,
             "buttonHover", Clip("hover"), "buttonClick", Clip("click"), "sliderMove", Clip("slider"), "menuOpen", Clip("menu_open"),
             "menuClose", Clip("menu_close"), "confirm", Clip("confirm"), "cancel", Clip("cancel"), "feedbackHint", Clip("hint"),
             "feedbackQuestion", Clip("question"), "feedbackCorrect", Clip("correct"), "feedbackWrong", Clip("wrong"),

@@ -195,6 +195,20 @@ public class MenuAndDialogueTests : GameTest
         Assert.Contains("MouseSensitivity: slider 2.5", Do("press Settings", "look"));
     }
 
+    [Fact]
+    public void ChosenResolutionQualityAndFullScreenComeBackOnANewStart()
+    {
+        StartMenu();
+        Do("press Settings", "press FullScreen", "set Quality Low", "set Resolution 1280x720");
+        Engine.Reset();
+        StartMenu();
+        string screen = Do("press Settings", "look");
+        Assert.Contains("FullScreen: toggle off", screen);
+        Assert.Contains("Quality: dropdown \"Low\"", screen);
+        Assert.Contains("Resolution: dropdown \"1280x720\"", screen);
+        Assert.Contains("SettingsTitle", screen); // above 720 pixels: the UI keeps its place on the smaller screen
+    }
+
     // Localization
     [Fact]
     public void MissingTranslationsFallBackToAnotherLanguageAndTheFirstOfADuplicateKeyStays()

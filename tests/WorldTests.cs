@@ -102,6 +102,25 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void HeldMovementMovesTheRigUntilReleasedAndHeldSprintFaster()
+    {
+        StartGame();
+        Do("hold movement 0 1", "wait 2");
+        float z = Pivot.position.z;
+        Do("wait 0.5");
+        float walked = Pivot.position.z - z;
+        Do("hold sprint", "wait 1.5");
+        z = Pivot.position.z;
+        Do("wait 0.5");
+        float sprinted = Pivot.position.z - z;
+        Do("release movement", "release sprint");
+        z = Pivot.position.z;
+        Do("wait 0.5");
+        Assert.True(walked > 10 && sprinted > 1.5f * walked);
+        Assert.Equal(z, Pivot.position.z);
+    }
+
+    [Fact]
     public void AutomaticCameraViewsItsTargetFromItsDistance()
     {
         StartGame();

@@ -22,8 +22,9 @@ namespace UnityEngine
         // The host ends its loop when the game asks to quit.
         public static bool QuitRequested { get; internal set; }
 
+        // The user's local application data folder, made by the first save when it does not exist yet.
         public static string persistentDataPath { get; set; } =
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Crack North");
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "Crack North");
 
         public static void Quit() => QuitRequested = true;
     }

@@ -1,11 +1,16 @@
-// Stand-in for Unity: Screen, Resolution, Cursor and QualitySettings, holding what the code sets. Not Unity's code; a plain replacement so the game runs here.
+// Stand-in for Unity: Screen, Resolution, Cursor and QualitySettings, holding what the code sets (the screen and quality in PlayerPrefs, kept across starts as Unity's player keeps them). Not Unity's code; a plain replacement so the game runs here.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
+        public static int width => (int)PlayerPrefs.GetFloat("Screenmanager Resolution Width", 1920);
+        public static int height => (int)PlayerPrefs.GetFloat("Screenmanager Resolution Height", 1080);
+
+        public static bool fullScreen
+        {
+            get => PlayerPrefs.GetFloat("Screenmanager Is Fullscreen mode", 1) == 1;
+            set => SetResolution(width, height, value);
+        }
 
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 
@@ -22,19 +27,18 @@ namespace UnityEngine
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
+            PlayerPrefs.SetFloat("Screenmanager Resolution Width", width);
+            PlayerPrefs.SetFloat("Screenmanager Resolution Height", height);
+            PlayerPrefs.SetFloat("Screenmanager Is Fullscreen mode", fullscreen ? 1 : 0);
+            PlayerPrefs.Save();
         }
 
-        // For Engine.Reset: the screen, cursor and quality as at start.
+        // For Engine.Reset: the cursor as at start (the screen and quality are in PlayerPrefs).
         internal static void ResetState()
         {
-            SetResolution(1920, 1080, true);
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
             Cursor.currentTexture = null;
-            QualitySettings.SetQualityLevel(QualitySettings.DefaultLevel);
         }
     }
 
@@ -76,16 +80,14 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        internal const int DefaultLevel = 5;
-        static int level = DefaultLevel;
-
         public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
 
-        public static int GetQualityLevel() => level;
+        public static int GetQualityLevel() => (int)PlayerPrefs.GetFloat("UnityGraphicsQuality", 5);
 
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
         {
-            level = System.Math.Clamp(index, 0, names.Length - 1);
+            PlayerPrefs.SetFloat("UnityGraphicsQuality", System.Math.Clamp(index, 0, names.Length - 1));
+            PlayerPrefs.Save();
         }
     }
 }
