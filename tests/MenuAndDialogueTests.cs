@@ -360,4 +360,26 @@ public class MenuAndDialogueTests : GameTest
         Do("wait 0.9");
         Assert.NotNull(Host.Find("SpeechBubble"));
     }
+
+    [Fact]
+    public void TheHintTakesTheNextTaskWhenADialogueCutsTheSmallDialogueOfTheFinishedOne()
+    {
+        StartGame();
+        HintDelay(3);
+        Do("click ReindeerHerd", "press Answer1", "down Reindeer", "move ReindeerPasture", "wait 2", "up", "click Spruces", "press Answer2");
+        CloseDialogue();
+        Do("wait 4.5");
+        Assert.Equal("Peltotien puomit ovat auki.", TextOf("SpeechText"));
+    }
+
+    [Fact]
+    public void TheSmallDialogueOpenedAgainStaysItsFullTimeFromTheSecondOpening()
+    {
+        StartGame();
+        HintDelay(60);
+        Do("press Roosa", "wait 10", "press Topi", "wait 14.5");
+        Assert.NotNull(Host.Find("SmallDialogue"));
+        Do("wait 1");
+        Assert.Null(Host.Find("SmallDialogue"));
+    }
 }

@@ -35,6 +35,12 @@ public class HintSystem : MonoBehaviour
     {
         timer -= Time.deltaTime;
 
+        // Take the next task when the selected one no longer needs doing
+        if (!NeedsDoing(selectedTask))
+        {
+            SelectNewHint();
+        }
+
         if (IsTaskValidForHint(selectedTask) && !DialogueManager.Instance.IsVisible)
         {
             SpeechBubbleSystem.Instance.ShowMessage(selectedTask.TaskHint);

@@ -47,6 +47,7 @@ public class DialogueManager : MonoBehaviour
 
     [SerializeField] private GameObject _smallTextPanelGO;
     [SerializeField] private Text _smallTextPanelText;
+    private Coroutine _smallDialogueCoroutine;
 
     private void Awake()
     {
@@ -419,7 +420,7 @@ public class DialogueManager : MonoBehaviour
 
     public void HideSmallDialogue()
     {
-        StopCoroutine(ShowSmallDialogue());
+        if (_smallDialogueCoroutine != null) StopCoroutine(_smallDialogueCoroutine);
         _smallTextPanelGO.SetActive(false);
     }
 
@@ -479,13 +480,13 @@ public class DialogueManager : MonoBehaviour
             _smallTextPanelText.text = dialogue.Entries[0].Dialogue;
         }
 
-        StopCoroutine(ShowSmallDialogue());
-        StartCoroutine(ShowSmallDialogue(taskHint));
+        if (_smallDialogueCoroutine != null) StopCoroutine(_smallDialogueCoroutine);
+        _smallDialogueCoroutine = StartCoroutine(ShowSmallDialogue(taskHint));
     }
 
     public void SetSmallDialogueActive()
     {
-        StopCoroutine(ShowSmallDialogue());
-        StartCoroutine(ShowSmallDialogue());
+        if (_smallDialogueCoroutine != null) StopCoroutine(_smallDialogueCoroutine);
+        _smallDialogueCoroutine = StartCoroutine(ShowSmallDialogue());
     }
 }
