@@ -306,6 +306,19 @@ public class TaskTests : GameTest
     }
 
     [Fact]
+    public void BluffTasksTakeNoHandleAndTheTasksThatCountFillHalfTheBarBeforeTheBlast()
+    {
+        StartGame();
+        Do("click Spruces", "press Answer1", "click Containers", "press Answer1", "wait 1");
+        Assert.Null(Trigger(1));
+        Assert.Equal(0, Fill);
+        foreach (TaskObject task in TaskManager.Instance.PreBlastTasks.Where(t => !t.BluffObject))
+            TaskHistoryManager.Instance.AddNewTask(task, 1, true, task.gameObject);
+        Do("wait 3");
+        Assert.Equal(0.5f, Fill, 3);
+    }
+
+    [Fact]
     public void PopupShowsAButtonPerAnswerAndTheSelectedTasksOwnCheckMarks()
     {
         StartGame();

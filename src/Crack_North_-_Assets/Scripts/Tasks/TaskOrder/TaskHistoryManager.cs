@@ -45,7 +45,12 @@ public class TaskHistoryManager : MonoBehaviour
         }
 
         UpdateCheckMarkAction?.Invoke(taskData);
-        UpdateTaskDataAction?.Invoke(taskData);
+
+        // The progress bar has handles only for the tasks TaskManager counts, not for bluff objects
+        if (!taskObject.BluffObject)
+        {
+            UpdateTaskDataAction?.Invoke(taskData);
+        }
     }
 
     public List<TaskData> GetHistoryData(TaskObject taskObject)
