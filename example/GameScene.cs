@@ -207,6 +207,7 @@ public static class GameScene
         Add<SpeechBubbleSystem>(Obj("SpeechBubbleSystem"), "_appearDisappearTime", 0.3f, "_speechBubble", bubble, "_text", bubbleText,
             "_tv", topi.transform, "_rthv", roosa.transform);
         Button explode = Button("Explode", canvas, 960, 540, "_explodeButton");
+        Add<MusicProgressTrigger>(explode.gameObject, "newProgress", 1, "triggerWhenEnabled", true);
         explode.gameObject.SetActive(false);
         Set(uiManager, "explodeButton", Add<ExplodeButton>(Obj("ExplodeButton"), "explodeButton", explode));
 
@@ -224,6 +225,7 @@ public static class GameScene
         GameObject score = Ui("ScoreScreen", canvas, 960, 540, 800, 400);
         Text("ScoreTitle", score.transform, 960, 620, "_score");
         ScoreScreen scoreScreen = Add<ScoreScreen>(score, "scoreText", Text("Score", score.transform, 960, 540));
+        Add<MusicProgressTrigger>(score, "newProgress", 2, "triggerWhenEnabled", true);
         score.SetActive(false);
         scoreManager.scoreScreen = scoreScreen;
         Set(uiManager, "scoreScreenObj", score);
@@ -234,6 +236,12 @@ public static class GameScene
     {
         image.enabled = false;
         return image;
+    }
+
+    static GameObject Off(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
     }
 
     static void Wiki()
@@ -328,9 +336,11 @@ public static class GameScene
         return new[] { Add<HighlightableObject>(go) };
     }
 
-    static TargetObject Target(string name, Vector3 position, Vector3 size, bool insideArea)
+    // A target area under the object of its task, at a world position.
+    static TargetObject Target(string name, Component task, Vector3 position, Vector3 size, bool insideArea)
     {
-        GameObject go = Box(name, null, position, size, TargetLayer);
+        GameObject go = Box(name, task.transform, Vector3.zero, size, TargetLayer);
+        go.transform.position = position;
         go.GetComponent<BoxCollider>().isTrigger = true;
         go.GetComponent<MeshRenderer>().enabled = false;
         return Add<TargetObject>(go, "_insideArea", insideArea);
@@ -364,13 +374,13 @@ public static class GameScene
         Set(herd, "_reindeerCount", 3);
         Set(herd, "_reindeerRadius", 6f);
         Set(herd, "reindeerSound", Source(reindeerSound, Clip("reindeer", 2)));
-        Set(herd, "_targetObjectList", new List<TargetObject> { Target("ReindeerPasture", new Vector3(440, 0, 450), new Vector3(30, 20, 30), true) });
+        Set(herd, "_targetObjectList", new List<TargetObject> { Target("ReindeerPasture", herd, new Vector3(448, 0, 452), new Vector3(30, 20, 30), true) });
 
         ContainerTask containers = Task<ContainerTask>("Containers", new Vector3(522, 2, 515), new Vector3(6, 4, 3), TaskPhase.PreBlast, 2, "_containers",
             Wrong("_containersWrongB"), Wrong("_containersWrongC"));
         Set(containers, "bluffObject", true);
         Set(containers, "highlightableObjects", Highlight(containers.gameObject));
-        Set(containers, "_targetObjectList", new List<TargetObject> { Target("ContainerSite", new Vector3(525, 0, 450), new Vector3(10, 4, 6), true) });
+        Set(containers, "_targetObjectList", new List<TargetObject> { Target("ContainerSite", containers, new Vector3(525, 0, 450), new Vector3(10, 4, 6), true) });
 
         FieldBarriersTask field = Task<FieldBarriersTask>("FieldBarriers", new Vector3(445, 1, 490), new Vector3(4, 2, 2), TaskPhase.PreBlast, 1, "_fieldBarriers");
         Set(field, "_needToClose", true);
@@ -383,8 +393,8 @@ public static class GameScene
         BarrierTask barrier = Task<BarrierTask>("RoadBarriers", new Vector3(500, 1, 548), new Vector3(4, 2, 2), TaskPhase.PreBlast, 1, "_roadBarriers");
         var barriers = new List<GameObject>
         {
-            Animated("BarrierWest", null, new Vector3(430, 1, 560), new Vector3(2, 2, 12)),
-            Animated("BarrierEast", null, new Vector3(570, 1, 560), new Vector3(2, 2, 12))
+            Animated("BarrierWest", barrier.transform, new Vector3(-70, 0, 12), new Vector3(2, 2, 12)),
+            Animated("BarrierEast", barrier.transform, new Vector3(70, 0, 12), new Vector3(2, 2, 12))
         };
         GameObject zone = Box("NoCarZone", null, new Vector3(500, 0.5f, 560), new Vector3(80, 4, 12), IgnoreRaycast);
         zone.GetComponent<BoxCollider>().isTrigger = true;
@@ -412,6 +422,65 @@ public static class GameScene
         Set(workers, "_incorrectContainerPos", Obj("WorkersContainerPlace", null, new Vector3(520, 0, 510)).transform);
         Set(workers, "_incorrectCliffPos", Obj("WorkersCliffPlace", null, new Vector3(500, 0, 580)).transform);
         Add<PreBlastObjectTransform>(Obj("WorkerPlaces"), "defaulTransformArray", workerTransforms.ToArray());
+
+        // The warning sign (a drag), the big rocks (a drag, again after the blast), the field road's barriers (closed now, opened after the blast),
+        // the machine in the pit (a drag out of it), the machine far off and the gate (answers only).
+        GameObject signs = Obj("BlastSigns", null, new Vector3(560, 0, 500));
+        GameObject blastSign = Box("BlastSign", signs.transform, new Vector3(0, 1, 0), new Vector3(1, 2, 0.3f), TaskLayer);
+        Add<Rigidbody>(blastSign);
+        SignsTask signTask = Answers<SignsTask>(blastSign, TaskPhase.PreBlast, 1, "_sign", Wrong("_signWrong"));
+        Set(signTask, "_targetObjectList", new List<TargetObject> { Target("BlastSignPlace", signs.transform, new Vector3(540, 0, 462), new Vector3(8, 20, 8), true) });
+        Add<TaskController>(signs, "taskObjects", new List<TaskObject> { signTask });
+
+        GameObject bigRock = Box("BigRock", prefabs.transform, Vector3.zero, new Vector3(2, 2, 2), TaskLayer);
+        Add<Rigidbody>(bigRock);
+        BigRockTask bigRocks = Task<BigRockTask>("BigRocks", new Vector3(560, 1, 520), new Vector3(6, 2, 6), TaskPhase.PreBlast, 2, "_bigRocks",
+            Wrong("_bigRocksWrongB"), Wrong("_bigRocksWrongC"));
+        var rockPlaces = new List<Location>();
+        for (int i = 0; i < 3; i++)
+            rockPlaces.Add(new Location { Position = new Vector3(556 + i * 5, 1.5f, 518 + i % 2 * 5), Rotation = Quaternion.identity });
+        DrawObjects rockDrawer = Add<DrawObjects>(bigRocks.gameObject, "prefabObjects", new List<GameObject> { bigRock }, "locations", rockPlaces);
+        Set(bigRocks, "drawObjects", rockDrawer);
+        Set(bigRocks, "_targetObjectList", new List<TargetObject> { Target("RockPile", bigRocks, new Vector3(555, 0, 470), new Vector3(10, 20, 10), true) });
+        BigrocksPostblast bigRocksAfter = Answers<BigrocksPostblast>(bigRocks.gameObject, TaskPhase.PostBlast, 1, "_bigRocksAfter", Wrong("_bigRocksAfterWrong"));
+        Set(bigRocksAfter, "drawObjects", rockDrawer);
+        Set(bigRocksAfter, "_targetObjectList", new List<TargetObject> { Target("RockPileAfter", bigRocks, new Vector3(565, 0, 490), new Vector3(10, 20, 10), true) });
+        Set(bigRocks.GetComponent<TaskController>(), "taskObjects", new List<TaskObject> { bigRocks, bigRocksAfter });
+
+        FieldBarrierCloseTask fieldRoad = Task<FieldBarrierCloseTask>("FieldRoad", new Vector3(410, 1, 530), new Vector3(4, 2, 2), TaskPhase.PreBlast, 1, "_fieldRoad");
+        var fieldRoadBarriers = new List<GameObject>
+        {
+            Animated("FieldRoadBarrier1", fieldRoad.transform, new Vector3(-5, 0, 0), new Vector3(1, 2, 1)),
+            Animated("FieldRoadBarrier2", fieldRoad.transform, new Vector3(5, 0, 0), new Vector3(1, 2, 1))
+        };
+        FieldBarriersTask fieldRoadAfter = Answers<FieldBarriersTask>(fieldRoad.gameObject, TaskPhase.PostBlast, 1, "_fieldRoadAfter");
+        Set(fieldRoad, "taskObjectList", fieldRoadBarriers);
+        Set(fieldRoad, "fieldBarriersTask", fieldRoadAfter);
+        Set(fieldRoadAfter, "taskObjectList", fieldRoadBarriers);
+        Set(fieldRoad.GetComponent<TaskController>(), "taskObjects", new List<TaskObject> { fieldRoad, fieldRoadAfter });
+
+        GameObject pit = Obj("PitMachine", null, new Vector3(455, 0, 478));
+        GameObject pitMachine = Box("PitExcavator", pit.transform, new Vector3(0, 1.5f, 0), new Vector3(4, 3, 6), TaskLayer);
+        Add<Rigidbody>(pitMachine);
+        ExcavatorPitTask pitTask = Answers<ExcavatorPitTask>(pitMachine, TaskPhase.PreBlast, 2, "_pitExcavator", Wrong("_pitExcavatorWrongB"), Wrong("_pitExcavatorWrongC"));
+        Set(pitTask, "taskObjectList", new List<GameObject> { pitMachine });
+        Set(pitTask, "_targetObjectList", new List<TargetObject>
+        {
+            Target("PitExit", pit.transform, new Vector3(480, 0, 450), new Vector3(10, 20, 10), true),
+            Target("PitFloor", pit.transform, new Vector3(470, 0, 488), new Vector3(6, 2, 6), true)
+        });
+        Add<TaskController>(pit, "taskObjects", new List<TaskObject> { pitTask });
+
+        ExcavatorFarTask far = Task<ExcavatorFarTask>("FarExcavator", new Vector3(485, 1.5f, 462), new Vector3(4, 3, 6), TaskPhase.PreBlast, 2, "_farExcavator",
+            Wrong("_farExcavatorWrongB"), Wrong("_farExcavatorWrongC"));
+        Set(far, "bluffObject", true);
+        Set(far, "rigidbodys", new Rigidbody[0]);
+        Set(far, "highlightableObjects", Highlight(far.gameObject));
+        Set(far, "_targetObjectList", new List<TargetObject> { Target("FarExcavatorShelter", far, new Vector3(497, 0, 452), new Vector3(6, 2, 6), true) });
+
+        TaskOpenClose gate = Task<TaskOpenClose>("Gate", new Vector3(420, 1, 540), new Vector3(2, 2, 2), TaskPhase.PreBlast, 1, "_gate");
+        Set(gate, "bluffObject", true);
+        Set(gate, "beamObject", Box("GateBeam", gate.transform, new Vector3(0, 1, 4), new Vector3(0.3f, 0.3f, 8)));
 
         // Post-blast: the road barriers again, the collapsed road, the excavator's repair, the small rocks and the boulders at the pit bottom.
         GameObject afterBlast = Obj("RoadBarriersAfterBlast", barrier.transform);
@@ -459,6 +528,56 @@ public static class GameScene
         Set(boulders, "highlightableObjects", Highlight(boulders.gameObject));
         Set(boulders, "bouldersSound", Source(Obj("BouldersSound", boulders.transform), Clip("boulders", 2)));
 
+        // The ditch and the safety berm (the excavator's), the topsoil, the rocks on the road, the containers again and the small boulders.
+        DitchTask ditch = Task<DitchTask>("Ditch", new Vector3(540, 0.5f, 500), new Vector3(6, 1, 3), TaskPhase.PostBlast, 2, "_ditch", Wrong("_ditchWrong"));
+        Set(ditch, "_targetObjectList", new List<TargetObject>
+        {
+            Target("Ditch3m", ditch, new Vector3(533, 0, 490), new Vector3(5, 2, 5), true),
+            Target("Ditch5m", ditch, new Vector3(540, 0, 490), new Vector3(5, 2, 5), true),
+            Target("Ditch10m", ditch, new Vector3(547, 0, 490), new Vector3(5, 2, 5), true)
+        });
+        Set(ditch, "taskObjectList", new List<GameObject> { Off(Obj("DitchDug", ditch.transform)) });
+        Set(ditch, "landworkSound", Effect("DitchSound", ditch.transform, Preset("landwork")));
+
+        TurvavalliTask berm = Task<TurvavalliTask>("SafetyBerm", new Vector3(530, 0.5f, 478), new Vector3(10, 1, 2), TaskPhase.PostBlast, 2, "_berm",
+            Wrong("_bermWrongB"), Wrong("_bermWrongC"));
+        Set(berm, "taskObjectList", new List<GameObject> { Off(Obj("SafetyBermBuilt", berm.transform)) });
+        Set(berm, "landworkSounds", new[] { Effect("BermSound", berm.transform, Preset("landwork")) });
+        Set(berm, "rigidbodys", new Rigidbody[0]);
+        Set(berm, "highlightableObjects", Highlight(berm.gameObject));
+
+        TopsoilTask topsoil = Task<TopsoilTask>("Topsoil", new Vector3(555, 0.5f, 535), new Vector3(8, 1, 8), TaskPhase.PostBlast, 1, "_topsoil",
+            Wrong("_topsoilWrongB"), Wrong("_topsoilWrongA"));
+        Set(topsoil, "topsoilMesh", Box("TopsoilPile", topsoil.transform, new Vector3(0, 1, 0), new Vector3(6, 1, 6)));
+        Set(topsoil, "highlightableObjects", Highlight(topsoil.gameObject));
+
+        SmallRockRoadTask roadRocks = Answers<SmallRockRoadTask>(Obj("RoadRocks", null, new Vector3(538, 0.5f, 542)), TaskPhase.PostBlast, 1, "_roadRocks", Wrong("_roadRocksWrong"));
+        Set(roadRocks, "multipleTasks", true);
+        Add<MeshFilter>(roadRocks.gameObject, "mesh", new Mesh());
+        var roadRockList = new List<GameObject>();
+        for (int i = 0; i < 3; i++)
+            roadRockList.Add(Box("RoadRock" + (i + 1), roadRocks.transform, new Vector3(i * 8 - 8, 0, 0), new Vector3(1.5f, 1, 1.5f), TaskLayer));
+        Set(roadRocks, "rockList", roadRockList);
+        Set(roadRocks, "sweepingSound", Effect("SweepingSound", roadRocks.transform, Preset("sweep")));
+        Add<TaskController>(roadRocks.gameObject, "taskObjects", new List<TaskObject> { roadRocks });
+
+        ContainersPostBlast containersAfter = Answers<ContainersPostBlast>(containers.gameObject, TaskPhase.PostBlast, 1, "_containersAfter",
+            Wrong("_containersAfterWrongB"), Wrong("_containersAfterWrongA"));
+        Set(containersAfter, "taskObjectList", new List<GameObject> { containers.gameObject });
+        Set(containersAfter, "_brokenMaterial", new Material { name = "broken" });
+        Set(containersAfter, "repairSound", Source(Obj("ContainersRepairSound", containers.transform), Clip("repair", 2)));
+        Set(containersAfter, "highlightableObjects", containers.GetComponentsInChildren<HighlightableObject>());
+        Set(containers.GetComponent<TaskController>(), "taskObjects", new List<TaskObject> { containers, containersAfter });
+
+        BouldersSmallTask smallBoulders = Task<BouldersSmallTask>("SmallBoulders", new Vector3(515, 1, 500), new Vector3(6, 2, 4), TaskPhase.PostBlast, 1, "_smallBoulders",
+            Wrong("_smallBouldersWrong"));
+        Set(smallBoulders, "bluffObject", true);
+        var smallBoulderBodies = new List<Rigidbody>();
+        for (int i = 0; i < 2; i++)
+            smallBoulderBodies.Add(Add<Rigidbody>(Box("SmallBoulder" + (i + 1), smallBoulders.transform, new Vector3(i * 2 - 1, 0.5f, 0), Vector3.one)));
+        Set(smallBoulders, "rigidbodys", smallBoulderBodies.ToArray());
+        Set(smallBoulders, "highlightableObjects", Highlight(smallBoulders.gameObject));
+
         GameObject sign = Box("WarningSign", null, new Vector3(455, 1, 455), new Vector3(1, 2, 0.2f));
         Add<ChangePositions>(sign, "locations", new List<Location>
         {
@@ -472,10 +591,16 @@ public static class GameScene
             => Add<TaskOrder>(Obj(task.name + "Order", order.transform), "taskObject", task, "taskOrderType", state, "mandatoryOrder", mandatory,
                 "wrongAnswerDialogue", wrongKey == "" ? null : Wrong(wrongKey, Roosa));
         Add<TaskOrderManager>(order,
-            "roadTaskOrderList", new List<TaskOrder> { Order(barrierPost, TaskOrderState.roadTask, true, "_roadFirst") },
+            "roadTaskOrderList", new List<TaskOrder>
+            {
+                Order(barrierPost, TaskOrderState.roadTask, true, "_roadFirst"), Order(roadRocks, TaskOrderState.roadTask, true, "_roadFirst"),
+                Order(fieldRoadAfter, TaskOrderState.roadTask, true, "_roadFirst")
+            },
             "pitTaskOrderList", new List<TaskOrder>
             {
-                Order(road, TaskOrderState.pitTask, false, ""), Order(repair, TaskOrderState.pitTask, false, ""), Order(rocks, TaskOrderState.pitTask, false, "")
+                Order(road, TaskOrderState.pitTask, false, ""), Order(repair, TaskOrderState.pitTask, false, ""), Order(rocks, TaskOrderState.pitTask, false, ""),
+                Order(bigRocksAfter, TaskOrderState.pitTask, false, ""), Order(ditch, TaskOrderState.pitTask, false, ""), Order(berm, TaskOrderState.pitTask, false, ""),
+                Order(topsoil, TaskOrderState.pitTask, false, ""), Order(containersAfter, TaskOrderState.pitTask, false, "")
             },
             "pitBottonTaskOrderList", new List<TaskOrder> { Order(boulders, TaskOrderState.pitBottomTask, true, "_pitBottomLast") },
             "checkRoadTasksDialogue", Dialogue("CheckRoad", (Roosa, Mood.Normal, "_checkRoad")),
@@ -504,5 +629,47 @@ public static class GameScene
         Add<CarNavMesh>(car, "_wayPoints", east.ToArray(), "_wayPointsFlipped", west.ToArray(), "_audioSourceEngine", Add<AudioSource>(car, "clip", Clip("car", 3), "loop", true),
             "_hornSound", Add<SoundEffect>(horn, "preset", Preset("horn")), "_angerParticle", Add<ParticleSystem>(anger));
         Set(gameManager, "carCreator", Add<CarCreator>(Obj("CarCreator"), "_carObject", car, "_carCount", 2));
+
+        // The Hilux patrols across the road through the west barrier, both ways.
+        GameObject hilux = Obj("Hilux", null, new Vector3(430, 1, 640));
+        Add<NavMeshAgent>(hilux);
+        Add<HiluxNavMesh>(hilux, "_wayPoints", new[] { Obj("HiluxSouth", null, new Vector3(430, 1, 530)).transform, Obj("HiluxNorth", null, new Vector3(430, 1, 640)).transform },
+            "_fieldbarrierPreBlast", field, "_fieldbarrierPostBlast", fieldRoadAfter);
+        Props(prefabs);
+    }
+
+    // The site's other scripts: a patrol car braking in a stop zone, a prop to throw, the dialogue test keys, drawn props and a windsock.
+    static void Props(GameObject prefabs)
+    {
+        GameObject agent = Obj("PatrolAgent", prefabs.transform);
+        Add<NavMeshAgent>(agent, "speed", 10f);
+        GameObject patrol = Box("PatrolCar", null, new Vector3(590, 0.5f, 440), new Vector3(2, 1, 4));
+        Add<Rigidbody>(patrol);
+        var wheels = new WheelCollider[4];
+        for (int i = 0; i < 4; i++)
+            wheels[i] = Add<WheelCollider>(Obj("PatrolWheel" + (i + 1), patrol.transform, new Vector3(i % 2 * 2 - 1, -0.5f, i / 2 * -3 + 1.5f)));
+        PatrolPoints points = Add<PatrolPoints>(Obj("PatrolPoints"), "Waypoints", new List<Transform>
+        {
+            Obj("PatrolPoint1", null, new Vector3(590, 0, 480)).transform, Obj("PatrolPoint2", null, new Vector3(590, 0, 420)).transform
+        });
+        Add<Patrol>(patrol, "frontLeftWheel", wheels[0], "frontRightWheel", wheels[1], "rearLeftWheel", wheels[2], "rearRightWheel", wheels[3],
+            "patrolPoints", points, "AgentPrefab", agent, "agentDistanceToCar", 10f, "agentDistanceToWP", 3f);
+        Add<StopObject>(Box("PatrolStop", null, new Vector3(590, 0.5f, 470), new Vector3(6, 2, 6))).GetComponent<BoxCollider>().isTrigger = true;
+
+        GameObject crate = Box("Crate", null, new Vector3(510, 1, 440), new Vector3(2, 2, 2));
+        Add<Rigidbody>(crate);
+        Add<DraggableObject>(crate);
+
+        Add<DialogueTest>(Obj("DialogueTest"), "dialogue", Dialogue("Test1", (Roosa, Mood.Normal, "_intro1")), "dialogue2", Dialogue("Test2", (Topi, Mood.Normal, "_intro3")));
+
+        var props = new List<GameObject> { Box("Barrel", prefabs.transform, Vector3.zero, new Vector3(1, 1.5f, 1)), Box("Cone", prefabs.transform, Vector3.zero, new Vector3(0.5f, 1, 0.5f)) };
+        var places = new List<Transform>();
+        for (int i = 0; i < 3; i++)
+            places.Add(Obj("PropPlace" + (i + 1), null, new Vector3(580 + i * 4, 0.5f, 430)).transform);
+        Add<DrawObjectPositions>(Obj("Props"), "prefabObjects", props, "locations", places);
+
+        GameObject windsock = Box("Windsock", null, new Vector3(595, 4, 455), new Vector3(0.5f, 8, 0.5f));
+        Add<Animation>(windsock);
+        Add<WaitAndStartAnimation>(windsock, "waitTime", 5f);
     }
 }

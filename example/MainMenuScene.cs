@@ -85,12 +85,16 @@ public static class MainMenuScene
     {
         GameObject music = Obj("MusicManager");
         Add<MusicManager>(music, "mixer", new AudioMixer(), "scoreStingers", new[] { Source(music) });
-        GameObject node = Obj("Node", music.transform);
-        Add<MusicNode>(node, "beatsPerMinute", 120f, "lengthInBeats", 16, "activationProgress", 0);
-        GameObject stem = Obj("Stem", node.transform);
-        Add<MusicStem>(stem, "clip", Clip("theme", 8), "activationMoodMin", 0, "activationMoodMax", 1, "baseVolume", 1f, "fadeInTime", 2f, "fadeOutTime", 2f);
-        stem.AddComponent<AudioSource>().playOnAwake = false;
-        stem.AddComponent<AudioSource>().playOnAwake = false;
+        // A node a stage of the game (MusicProgressTrigger moves it on): the theme, the blast's, the score screen's.
+        foreach ((string name, string clip, int progress) in new[] { ("", "theme", 0), ("Blast", "blast", 1), ("Score", "score_theme", 2) })
+        {
+            GameObject node = Obj(name + "Node", music.transform);
+            Add<MusicNode>(node, "beatsPerMinute", 120f, "lengthInBeats", 16, "activationProgress", progress);
+            GameObject stem = Obj(name + "Stem", node.transform);
+            Add<MusicStem>(stem, "clip", Clip(clip, 8), "activationMoodMin", 0, "activationMoodMax", 1, "baseVolume", 1f, "fadeInTime", 2f, "fadeOutTime", 2f);
+            stem.AddComponent<AudioSource>().playOnAwake = false;
+            stem.AddComponent<AudioSource>().playOnAwake = false;
+        }
 
         GameObject ui = Obj("UISoundManager");
         var curve = AnimationCurve.Linear(0, 1, 1, 1);

@@ -355,12 +355,12 @@ public class MenuAndDialogueTests : GameTest
         TaskManager.Instance.CurrentPhase = TaskPhase.PostBlast;
         hints.SelectNewHint();
         Assert.Equal("RoadBarriersAfterBlast", hints.SelectedTask.name);
-        TaskOrderManager.Instance.CompletedCount = 4;
+        TaskOrderManager.Instance.CompletedCount = 11;
         hints.SelectNewHint();
         Assert.Equal("Boulders", hints.SelectedTask.name);
-        TaskOrderManager.Instance.CompletedCount = 3;
+        TaskOrderManager.Instance.CompletedCount = 5; // the small rocks, a bluff: the first post-blast task to do instead
         hints.SelectNewHint();
-        Assert.Equal("RoadBarriersAfterBlast", hints.SelectedTask.name);
+        Assert.Equal("Containers", hints.SelectedTask.name);
     }
 
     [Fact]

@@ -29,6 +29,17 @@ public class PhaseTests : GameTest
 
     static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
+    // The road's post-blast tasks in their order: the road barriers opened, the rocks on it swept, the field road opened.
+    static void ClearTheRoad()
+    {
+        Do("click RoadBarriers", "press Answer2");
+        foreach (GameObject rock in Find<SmallRockRoadTask>().TaskObjectList.ToList())
+            Do("click " + rock.name, "press Answer1");
+        Do("click FieldRoad", "press Answer2");
+    }
+
+    static string History(TaskObject task) => string.Join(" ", TaskHistoryManager.Instance.GetHistoryData(task).Select(d => d.TaskNumber + (d.CorrectAnswer ? "+" : "-")));
+
     static int Score => ScoreManager.Instance.Score;
 
     static List<GameObject> Cars => GameManager.Instance.CarCreator.CarList;
@@ -56,9 +67,12 @@ public class PhaseTests : GameTest
     [Fact]
     public void Job11_TheWholeGameFromTheFirstTaskToTheScoreScreen()
     {
-        StartGame(); // seed 1: the excavator needs repair
-        Do("click Workers", "press Answer1", "click ReindeerHerd", "press Answer1", "down Reindeer", "move ReindeerPasture", "wait 2", "up",
-            "click FieldBarriers", "press Answer1", "click RoadBarriers", "press Answer1", "wait 7");
+        StartGame(); // seed 1: the excavator and the containers need repair, there is no loose soil
+        Do("click ReindeerHerd", "press Answer1", "down Reindeer", "move ReindeerPasture", "wait 2", "up",
+            "click FieldBarriers", "press Answer1", "click RoadBarriers", "press Answer1", "click FieldRoad", "press Answer1");
+        foreach ((string task, string grab, string place) in new[] { ("BlastSign", "BlastSign", "BlastSignPlace"), ("BigRocks", "BigRock", "RockPile"), ("PitExcavator", "PitExcavator", "PitExit") })
+            Do("click " + task, "press Answer1", "down " + grab, "move " + place, "wait 3", "up");
+        Do("click Workers", "press Answer1", "wait 10");
         Assert.Equal(TaskPhase.Explosion, TaskManager.Instance.CurrentPhase);
         Assert.Equal(Text("_firstHalfDone"), Said());
         CloseDialogue();
@@ -68,23 +82,19 @@ public class PhaseTests : GameTest
         Assert.Equal(Text("_secondHalf"), Said());
         CloseDialogue();
         Assert.Equal(Text("_checkRoad"), Small());
-        var done = new List<int>();
-        Do("click RoadBarriers", "press Answer2");
-        done.Add(TaskOrderManager.Instance.CompletedCount);
-        Assert.Equal(Text("_checkPit"), Small());
+        ClearTheRoad();
         Do("click CollapsedRoad", "press Answer1", "wait 6");
-        done.Add(TaskOrderManager.Instance.CompletedCount);
+        Assert.Equal(Text("_checkRest"), Said());
         CloseDialogue();
-        Do("click Excavator", "press Answer1");
-        done.Add(TaskOrderManager.Instance.CompletedCount);
+        Do("click Ditch", "press Answer3", "click Ditch10m", "click SafetyBerm", "press Answer1", "wait 10", "click Excavator", "press Answer1",
+            "click Containers", "press Answer1", "click BigRocks", "press Answer1", "down BigRock", "move RockPileAfter", "wait 3", "up");
         Assert.Equal(Text("_lastTask"), Said());
         CloseDialogue();
         Do("click Boulders", "press Answer1");
-        Assert.Equal(new[] { 1, 2, 4 }, done);
         Assert.Equal(TaskPhase.Completed, TaskManager.Instance.CurrentPhase);
         Assert.Equal(Text("_end1"), Said());
         CloseDialogue();
-        Assert.Contains("Score: \"80\"", Do("look"));
+        Assert.Contains("Score: \"180\"", Do("look"));
     }
 
     [Fact]
@@ -92,7 +102,8 @@ public class PhaseTests : GameTest
     {
         StartGame();
         Blast();
-        Do("click RoadBarriers", "press Answer2", "click CollapsedRoad", "press Answer2");
+        ClearTheRoad();
+        Do("click CollapsedRoad", "press Answer2");
         Assert.Equal(Text("_collapsedRoadWrong"), Said());
         CloseDialogue();
         var road = Find<CollapsedRoad>();
@@ -121,7 +132,8 @@ public class PhaseTests : GameTest
         Assert.False(repair.BluffObject);
         Blast();
         Assert.Equal("broken", renderer.material.name);
-        Do("click RoadBarriers", "press Answer2", "click Excavator", "press Answer2");
+        ClearTheRoad();
+        Do("click Excavator", "press Answer2");
         Assert.Equal(Text("_excavatorWrongB"), Said());
         CloseDialogue();
         Assert.False(repair.CompletedCorrectly);
@@ -135,10 +147,10 @@ public class PhaseTests : GameTest
     [Fact]
     public void ExcavatorDrawnSoundIsABluffWhoseRightAnswerIsB()
     {
-        StartGame(2); // seed 2 draws a sound excavator
+        StartGame(3); // seed 3 draws a sound excavator (and loose soil and damaged containers)
         var repair = Get<ExcavatorPostblastTask>("Excavator");
         Assert.True(repair.BluffObject);
-        Assert.Equal(3, TaskManager.Instance.GetPostBlastTaskCount());
+        Assert.Equal(10, TaskManager.Instance.GetPostBlastTaskCount()); // not the excavator, the small rocks or the small boulders
         Blast();
         Assert.NotEqual("broken", repair.GetComponent<MeshRenderer>().material.name);
         int score = Score;
@@ -230,8 +242,8 @@ public class PhaseTests : GameTest
     {
         StartGame(); // seed 1: the excavator needs repair
         var tasks = TaskManager.Instance;
-        Assert.Equal(4, tasks.GetPreBlastTaskCount()); // not the spruces and containers: bluffs
-        Assert.Equal(4, tasks.GetPostBlastTaskCount()); // not the small rocks
+        Assert.Equal(8, tasks.GetPreBlastTaskCount()); // not the spruces, the containers, the machine far off or the gate: bluffs
+        Assert.Equal(10, tasks.GetPostBlastTaskCount()); // not the small rocks, the small boulders or the topsoil
         Assert.All(tasks.PostBlastTasks, t => Assert.False(t.enabled));
         Assert.False(Host.Find("CollapsedRoad").GetComponent<MeshRenderer>().enabled);
         Do("click RoadBarriers");
@@ -261,10 +273,11 @@ public class PhaseTests : GameTest
     [Fact]
     public void PostBlastTasksGoRoadFirstThenThePitAnyOrderThenThePitBottom()
     {
-        StartGame(); // seed 1: the excavator needs repair
+        StartGame(); // seed 1: the excavator and the containers need repair, there is no loose soil
         Blast();
         var order = TaskOrderManager.Instance;
-        Assert.Equal(new[] { "RoadBarriersAfterBlast", "CollapsedRoad", "Excavator", "SmallRocks", "Boulders" }, order.TaskObjectOrderList.Select(t => t.name));
+        Assert.Equal(new[] { "RoadBarriersAfterBlast", "RoadRocks", "FieldRoad", "CollapsedRoad", "Excavator", "SmallRocks", "BigRocks", "Ditch", "SafetyBerm", "Topsoil", "Containers", "Boulders" },
+            order.TaskObjectOrderList.Select(t => t.name));
         foreach (string task in new[] { "CollapsedRoad", "Boulders" })
         {
             Do("click " + task);
@@ -272,15 +285,112 @@ public class PhaseTests : GameTest
             Assert.Null(TaskManager.Instance.SelectedTaskObject);
             CloseDialogue();
         }
-        Do("click RoadBarriers", "press Answer2");
-        Assert.Equal(1, order.CompletedCount);
+        ClearTheRoad();
+        Assert.Equal(3, order.CompletedCount);
         Do("click Excavator", "press Answer1");
         Assert.Equal(Text("_checkRest"), Said());
-        Assert.Equal(1, order.CompletedCount);
+        Assert.Equal(3, order.CompletedCount);
         CloseDialogue();
+        foreach (TaskObject task in new TaskObject[] { Find<BigrocksPostblast>(), Find<DitchTask>(), Find<TurvavalliTask>(), Find<ContainersPostBlast>() })
+            task.CompletedCorrectly = true;
         Do("click CollapsedRoad", "press Answer1", "wait 6");
         Assert.Equal(Text("_lastTask"), Said());
-        Assert.Equal(4, order.CompletedCount);
+        Assert.Equal(11, order.CompletedCount);
+    }
+
+    [Fact]
+    public void TheRoadsRocksAreSweptOneByOneAndTheFieldRoadOpenedAfterTheRoadBarriers()
+    {
+        StartGame();
+        Blast();
+        Do("click RoadBarriers", "press Answer2");
+        var rocks = Find<SmallRockRoadTask>();
+        GameObject[] shown = rocks.TaskObjectList.ToArray();
+        Do("click " + shown[0].name, "press Answer2");
+        Assert.Equal(Text("_roadRocksWrong"), Said());
+        CloseDialogue();
+        foreach (GameObject rock in shown)
+        {
+            Assert.False(rocks.CompletedCorrectly);
+            Do("click " + rock.name, "press Answer1");
+            Assert.False(rock.activeSelf);
+        }
+        Assert.True(rocks.CompletedCorrectly);
+        Assert.Equal(Text("_roadRocksRight"), Small());
+        var fieldRoad = Get<FieldBarriersTask>("FieldRoad");
+        Animator barrier = Get<Animator>("FieldRoadBarrier1");
+        Do("click FieldRoad", "press Answer1");
+        Assert.True(barrier.GetBool("isClosed"));
+        Do("press Answer2");
+        Assert.False(barrier.GetBool("isClosed"));
+        Assert.Equal("1- 2+", History(fieldRoad));
+        Assert.True(fieldRoad.CompletedCorrectly);
+        Assert.Equal(Text("_fieldRoadAfterRight"), Small());
+    }
+
+    [Fact]
+    public void TheExcavatorDigsTheDitchAndBuildsTheBermItIsSentTo()
+    {
+        StartGame();
+        Blast();
+        ClearTheRoad();
+        var ditch = Find<DitchTask>();
+        var berm = Find<TurvavalliTask>();
+        Do("click Ditch", "press Answer1", "click Ditch3m");
+        Assert.Equal(Text("_ditchWrong"), Said());
+        CloseDialogue();
+        Do("click Ditch", "press Answer3", "click Ditch10m", "click SafetyBerm", "press Answer2");
+        Assert.Equal(Text("_bermWrongB"), Said());
+        CloseDialogue();
+        Do("press Answer1");
+        Assert.False(ditch.CompletedCorrectly || berm.CompletedCorrectly);
+        Do("wait 12");
+        Assert.True(ditch.CompletedCorrectly && berm.CompletedCorrectly);
+        Assert.True(Host.Find("DitchDug") && Host.Find("SafetyBermBuilt"));
+        Assert.Equal(("1- 3+", "2- 1+"), (History(ditch), History(berm)));
+    }
+
+    [Fact]
+    public void TheBigRocksAreDraggedOutOfTheWayAgainAfterTheBlast()
+    {
+        StartGame();
+        Blast();
+        ClearTheRoad();
+        Do("click BigRocks", "press Answer2");
+        Assert.Equal(Text("_bigRocksAfterWrong"), Said());
+        CloseDialogue();
+        Do("press Answer1", "down BigRock", "move RockPileAfter", "wait 3", "up", "wait 0.1");
+        var rocks = Find<BigrocksPostblast>();
+        Assert.True(rocks.CompletedCorrectly);
+        Assert.Equal("2- 1+", History(rocks));
+    }
+
+    [Fact]
+    public void TopsoilContainersAndSmallBouldersAnswerAsTheirDrawSays()
+    {
+        StartGame(); // seed 1: no loose soil, damaged containers
+        Blast();
+        ClearTheRoad();
+        Do("click Topsoil", "press Answer1");
+        Assert.Equal(Text("_topsoilWrongA"), Said());
+        CloseDialogue();
+        Do("press Answer2");
+        Assert.True(Find<TopsoilTask>().CompletedCorrectly);
+        CloseDialogue();
+        var containers = Find<ContainersPostBlast>();
+        Assert.Equal("broken", containers.GetComponent<MeshRenderer>().material.name);
+        Do("click Containers", "press Answer2");
+        Assert.Equal(Text("_containersAfterWrongB"), Said());
+        CloseDialogue();
+        Do("press Answer1");
+        Assert.True(containers.CompletedCorrectly);
+        Assert.NotEqual("broken", containers.GetComponent<MeshRenderer>().material.name);
+        Do("click SmallBoulders", "press Answer2");
+        Assert.Equal(Text("_smallBouldersWrong"), Said());
+        CloseDialogue();
+        Do("press Answer1");
+        Assert.Equal(Text("_smallBouldersRight"), Small());
+        Assert.False(Find<BouldersSmallTask>().CompletedCorrectly);
     }
 
     [Fact]

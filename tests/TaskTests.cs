@@ -88,7 +88,7 @@ public class TaskTests : GameTest
         Assert.True(Task("FieldBarriers").CompletedCorrectly);
         Assert.Equal("Pressed", Trigger(1));
         Do("wait 1");
-        Assert.Equal(0.125f, Fill, 3);
+        Assert.Equal(0.5f / TaskManager.Instance.GetPreBlastTaskCount(), Fill, 3); // its share of the pre-blast half
     }
 
     [Fact]
@@ -297,11 +297,12 @@ public class TaskTests : GameTest
         Assert.Equal(0, Fill);
         Do("click Workers", "press Answer1", "wait 2");
         Assert.Equal("Pressed", Trigger(1));
-        Assert.Equal(0.25f, Fill, 3);
+        float two = 1f / TaskManager.Instance.GetPreBlastTaskCount(); // two shares of the pre-blast half
+        Assert.Equal(two, Fill, 3);
         Do("press Answer3");
         CloseDialogue();
         Assert.Equal("Pressed", Trigger(1));
-        Assert.Equal(0.25f, Fill, 3);
+        Assert.Equal(two, Fill, 3);
         Assert.Null(Trigger(3));
     }
 
@@ -411,25 +412,57 @@ public class TaskTests : GameTest
     }
 
     [Fact]
-    public void DiggingWhereTheWrongAnswerSaysIsRecordedWrong()
+    public void TheSignTheBigRocksAndThePitMachineDraggedToTheirPlacesAreDone()
     {
         StartGame();
-        TargetObject Target(string name, float x)
+        foreach ((string task, string grab, string place) in new[] { ("BlastSign", "BlastSign", "BlastSignPlace"), ("BigRocks", "BigRock", "RockPile"), ("PitExcavator", "PitExcavator", "PitExit") })
         {
-            GameObject go = Builder.Box(name, null, new Vector3(x, 0, 455), new Vector3(6, 2, 6), 11);
-            go.GetComponent<MeshRenderer>().enabled = false;
-            return Builder.Add<TargetObject>(go);
+            Do("click " + task, "press Answer1", "down " + grab, "move " + place, "wait 3", "up", "wait 0.1");
+            Assert.True(Task(task).CompletedCorrectly);
+            Assert.Equal("1+", History(task));
         }
-        NewTask<ExcavatorPitTask>("Pit", "_targetObjectList", new List<TargetObject> { Target("PitRoad", 480), Target("PitBottom", 500) });
-        Do("click Pit", "press Answer3");
-        Assert.Equal("dig", CursorName);
-        Assert.True(Visible("DigModeOn"));
-        Assert.Equal(new[] { false, true }, new[] { "PitRoad", "PitBottom" }.Select(t => Get<MeshRenderer>(t).enabled));
-        Do("click PitBottom");
-        Assert.Equal("3-", History("Pit"));
-        Assert.Equal("Kuusia ei tarvitse siirtää.", Said());
-        Assert.False(Get<MeshRenderer>("PitBottom").enabled);
-        Assert.Null(CursorName);
+    }
+
+    [Fact]
+    public void WrongAnswersAreRecordedWithTheirDialogueAndTheFarMachineIsABluffThatMayStay()
+    {
+        StartGame();
+        foreach ((string task, string answer, string target, string history, string said) in new[]
+        {
+            ("BlastSign", "Answer2", "", "2-", "Kyltti on siirrettävä tien varteen."),
+            ("BigRocks", "Answer3", "", "3-", "Isot kivet eivät saa jäädä räjäytyksen lähelle."),
+            ("PitExcavator", "Answer3", "PitFloor", "3-", "Kuopan pohjalla kone ei ole turvassa."),
+            ("FarExcavator", "Answer3", "FarExcavatorShelter", "3-", "Kone ei tarvitse suojaa.")
+        })
+        {
+            Do("click " + task, "press " + answer);
+            if (target != "")
+                Do("click " + target);
+            Assert.Equal(history, History(task));
+            Assert.Equal(said, Said());
+            CloseDialogue();
+        }
+        Do("click FarExcavator", "press Answer1");
+        Assert.Equal("Oikein, kone on tarpeeksi kaukana.", Shown("SmallDialogueText"));
+        Assert.Equal("3- 1+", History("FarExcavator"));
+        Assert.False(Task("FarExcavator").CompletedCorrectly);
+    }
+
+    [Fact]
+    public void FieldRoadBarriersClosedCompleteTheTaskAndHandOnToTheirPostBlastTask()
+    {
+        StartGame();
+        Animator barrier = Get<Animator>("FieldRoadBarrier1");
+        Do("click FieldRoad", "press Answer2");
+        Assert.Equal("2-", History("FieldRoad"));
+        Assert.False(barrier.GetBool("isClosed"));
+        Do("press Answer1");
+        Assert.True(barrier.GetBool("isClosed"));
+        Assert.True(Get<FieldBarrierCloseTask>("FieldRoad").CompletedCorrectly);
+        Assert.Equal(10, ScoreManager.Instance.Score);
+        Assert.True(Get<FieldBarriersTask>("FieldRoad").enabled);
+        Do("key deselect", "click FieldRoad");
+        Assert.Null(TaskManager.Instance.SelectedTaskObject); // the post-blast task waits for the blast
     }
 
     [Fact]
@@ -455,12 +488,11 @@ public class TaskTests : GameTest
     public void AGateTaskSwingsItsBeamToTheAnswer()
     {
         StartGame();
-        GameObject beam = Builder.Obj("Beam");
-        NewTask<TaskOpenClose>("Gate", "beamObject", beam);
+        Transform beam = Host.Find("GateBeam").transform;
         Do("click Gate", "press Answer2", "wait 2");
-        Assert.InRange(beam.transform.eulerAngles.z, 89, 91);
+        Assert.InRange(beam.eulerAngles.z, 89, 91);
         Do("press Answer1", "wait 2");
-        Assert.True(Quaternion.Angle(beam.transform.rotation, Quaternion.identity) < 1);
+        Assert.True(Quaternion.Angle(beam.rotation, Quaternion.identity) < 1);
     }
 
 }

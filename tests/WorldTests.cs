@@ -20,19 +20,12 @@ public class WorldTests : GameTest
     static string Map => Get<PlayerInput>("Player").currentActionMap.name;
 
     // The legacy mouse: the left button down for a frame, at a world point.
-    static void Click(Vector3 point, bool up = true)
+    static void Click(Vector3 point)
     {
         Input.mousePosition = Camera.main.WorldToScreenPoint(point);
         Input.SetMouseButton(0, true);
         Do("wait 0.05");
-        Input.SetMouseButton(0, !up);
-    }
-
-    static void Press(KeyCode key)
-    {
-        Input.SetKey(key, true);
-        Do("wait 0.5");
-        Input.SetKey(key, false);
+        Input.SetMouseButton(0, false);
     }
 
     static GameObject Off(GameObject go)
@@ -73,8 +66,6 @@ public class WorldTests : GameTest
         w = Enumerable.Range(0, 4).Select(i => Add<WheelCollider>(Obj("Wheel", car.transform))).ToArray();
         return new object[] { "frontLeftWheel", w[0], "frontRightWheel", w[1], "rearLeftWheel", w[2], "rearRightWheel", w[3] };
     }
-
-    static void Ground(int layer = 0) => Box("Ground", null, new Vector3(500, -1, 500), new Vector3(200, 2, 200), layer);
 
     // Job 14
     [Fact]
@@ -410,17 +401,12 @@ public class WorldTests : GameTest
     [Fact]
     public void PatrolCarBrakesInAStopZoneAndDrivesOnAfter()
     {
-        StartMenu();
-        GameObject agent = Prefab("PatrolAgent"), car = Box("PatrolCar", null, Vector3.zero, new Vector3(2, 1, 4));
-        Add<NavMeshAgent>(agent, "speed", 10f);
-        Add<Rigidbody>(car);
-        var points = Add<PatrolPoints>(Obj("Points"), "Waypoints", new List<Transform> { Obj("Point", null, new Vector3(20, 0, 20)).transform });
-        Add<Patrol>(car, Wheels(car, out WheelCollider[] wheels).Concat(new object[] { "patrolPoints", points, "AgentPrefab", agent, "agentDistanceToCar", 10f }).ToArray());
-        Add<StopObject>(Box("StopZone", null, new Vector3(0, 0, 30), new Vector3(6, 2, 6))).GetComponent<BoxCollider>().isTrigger = true;
-        Box("OtherCar", null, new Vector3(0, 0, 30), Vector3.one);
-        foreach ((float z, bool braking) in new[] { (0f, false), (30f, true), (40f, false) })
+        StartGame();
+        GameObject car = Host.Find("PatrolCar");
+        WheelCollider[] wheels = car.GetComponentsInChildren<WheelCollider>();
+        foreach ((float z, bool braking) in new[] { (440f, false), (470f, true), (490f, false) })
         {
-            car.transform.position = new Vector3(0, 0, z);
+            car.transform.position = new Vector3(590, 0.5f, z);
             Do("wait 0.1");
             Assert.All(wheels, w => Assert.Equal(braking ? (0f, 150f) : (100f, 0f), (w.motorTorque, w.brakeTorque)));
         }
@@ -428,7 +414,7 @@ public class WorldTests : GameTest
 
     static MoveToPosition Car(out WheelCollider[] wheels)
     {
-        Ground(9);
+        Box("Ground", null, new Vector3(500, -1, 500), new Vector3(200, 2, 200), 9);
         GameObject car = Obj("Car", null, new Vector3(500, 0, 470));
         Add<NavMeshAgent>(car);
         Add<Rigidbody>(car);
@@ -466,35 +452,34 @@ public class WorldTests : GameTest
     public void HiluxPatrolsThroughOpenBarriersStopsAtClosed()
     {
         StartGame();
-        GameObject hilux = Obj("Hilux", null, new Vector3(430, 1, 640));
-        Add<NavMeshAgent>(hilux);
-        Add<HiluxNavMesh>(hilux, "_wayPoints", new[] { Obj("South", null, new Vector3(430, 1, 530)).transform, Obj("North", null, new Vector3(430, 1, 640)).transform });
-        Do("wait 0.6");
-        Assert.True(hilux.transform.position.z < 554); // past the west road barrier
-        Do("wait 0.2");
-        Assert.True(hilux.transform.forward.z > 0.9f); // back north from its last waypoint
-        Do("click RoadBarriers", "press Answer1", "wait 1");
-        Assert.InRange(hilux.transform.position.z, 567, 575);
+        Transform hilux = Host.Find("Hilux").transform;
+        var seen = new List<float>();
+        for (int i = 0; i < 90; i++, Engine.Frame())
+            seen.Add(hilux.position.z);
+        Assert.True(seen.Min() < 554 && seen.Max() > 566); // through the open west road barrier, both ways
+        Do("click RoadBarriers", "press Answer1");
+        var barrier = Object.FindObjectOfType<BarrierTask>();
+        for (int i = 0; i < 900 && !barrier.IsClosed; i++)
+            Engine.Frame(); // once the cars are out of the no-car zone
+        Do("wait 3");
+        float z = hilux.position.z;
+        Do("wait 1");
+        Assert.Equal(z, hilux.position.z);
+        Assert.InRange(Mathf.Abs(z - 560), 8, 12); // in front of the closed barrier
         Assert.False(hilux.GetComponent<NavMeshAgent>().enabled);
     }
 
     [Fact]
-    public void DraggedObjectFollowsMouseAndIsThrownOnRelease()
+    public void DraggedObjectFollowsTheMouseAndIsThrownOnRelease()
     {
-        StartMenu();
-        Ground();
-        GameObject crate = Box("Crate", null, new Vector3(500, 1, 480), Vector3.one * 2);
-        Rigidbody body = Add<Rigidbody>(crate);
-        Add<DraggableObject>(crate);
-        Do("wait 0.05");
-        Click(crate.transform.position, up: false);
-        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(510, 0, 480));
-        Do("wait 1");
+        StartGame();
+        GameObject crate = Host.Find("Crate");
+        Rigidbody body = crate.GetComponent<Rigidbody>();
+        Do("down Crate", "move ContainerSite", "wait 1");
         Assert.False(crate.GetComponent<Collider>().enabled);
         Assert.Equal(RigidbodyConstraints.FreezePosition, body.constraints);
-        Assert.True(crate.transform.position.x > 505 && crate.transform.position.y > 3);
-        Input.SetMouseButton(0, false);
-        Do("wait 0.05");
+        Assert.True(crate.transform.position.x > 515 && crate.transform.position.y > 3);
+        Do("up");
         Assert.True(crate.GetComponent<Collider>().enabled && body.velocity.x > 0);
     }
 
@@ -502,14 +487,11 @@ public class WorldTests : GameTest
     public void DialogueTestKeysStartDialoguesAndClearQueue()
     {
         StartGame();
-        Add<DialogueTest>(Obj("DialogueTest"), "dialogue", Dialogue("First", (Character.RoosaRuuti, Mood.Normal, "_intro1")),
-            "dialogue2", Dialogue("Second", (Character.TopiTerasvilla, Mood.Normal, "_intro3")));
         foreach (bool clear in new[] { false, true })
         {
-            Press(KeyCode.U);
-            Do("key continue");
+            Do("key U", "key continue");
             if (clear)
-                Press(KeyCode.T);
+                Do("key T");
             Do("key continue", "wait 0.3");
             Assert.Equal(!clear, DialogueManager.Instance.IsVisible); // on to the second, or done
             Do("key continue", "key continue");

@@ -15,6 +15,7 @@ public class BigRockTask : TaskObject
 
     public override void TaskMoveCompleted()
     {
+        TaskHistoryManager.Instance.AddNewTask(this, 1, true, gameObject);
         DeselectTargetObjects();
 
         CompletedCorrectly = true;
