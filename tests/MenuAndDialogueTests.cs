@@ -321,6 +321,9 @@ public class MenuAndDialogueTests : GameTest
         UnityEngine.Object.FindObjectOfType<PlayerInput>().Trigger("point", InputActionPhase.Performed, new Vector2(80, 560));
         Do("key continue");
         Assert.NotEqual(Intro1, TextOf("DialogueText"));
+        Screen.SetResolution(1280, 720, true); // the UI scaled down with the screen: the same pixels are beside the button
+        Do("key continue");
+        Assert.Equal(Intro1, TextOf("DialogueText"));
     }
 
     [Fact]

@@ -362,6 +362,7 @@ public class PhaseTests : GameTest
         Do("press Answer1", "down BigRock", "move RockPileAfter", "wait 3", "up", "wait 0.1");
         var rocks = Find<BigrocksPostblast>();
         Assert.True(rocks.CompletedCorrectly);
+        Assert.Equal("drag", Cursor.currentTexture.name); // the dialogue it opened let go of the drag
         Assert.Equal("2- 1+", History(rocks));
     }
 

@@ -96,8 +96,13 @@ public class WorldTests : GameTest
     public void HeldMovementMovesTheRigUntilReleasedAndHeldSprintFaster()
     {
         StartGame();
-        Do("hold movement 0 1", "wait 2");
+        Do("hold movement 0 1", "click Spruces", "press Answer2"); // the answer's dialogue takes the controls and lets go of the key
+        CloseDialogue();
         float z = Pivot.position.z;
+        Do("wait 0.5");
+        Assert.Equal(z, Pivot.position.z);
+        Do("hold movement 0 1", "wait 2");
+        z = Pivot.position.z;
         Do("wait 0.5");
         float walked = Pivot.position.z - z;
         Do("hold sprint", "wait 1.5");

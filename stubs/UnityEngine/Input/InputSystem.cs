@@ -30,6 +30,7 @@ namespace UnityEngine.InputSystem
     public class InputAction
     {
         internal readonly List<Action<CallbackContext>> handlers = new List<Action<CallbackContext>>();
+        internal bool inProgress;
 
         internal InputAction(string name)
         {
@@ -66,13 +67,20 @@ namespace UnityEngine.InputSystem
 
         public InputActionMap currentActionMap { get; private set; }
 
+        // Leaving a map disables it: each of its actions in progress is cancelled, with a zero value, as in Unity.
         public void SwitchCurrentActionMap(string mapNameOrId)
         {
             InputActionMap map = maps.Find(m => m.name == mapNameOrId);
             if (map == null)
+            {
                 Debug.LogError("Cannot find action map '" + mapNameOrId + "'");
-            else
-                currentActionMap = map;
+                return;
+            }
+            InputActionMap left = currentActionMap;
+            currentActionMap = map;
+            if (left != map)
+                foreach (InputAction action in left.actions.FindAll(a => a.inProgress))
+                    Call(action, InputActionPhase.Canceled, null);
         }
 
         // The first map bound becomes the current one, as Unity starts in the default (first) map.
@@ -96,6 +104,14 @@ namespace UnityEngine.InputSystem
             InputAction action = currentActionMap?.Find(actionName);
             if (action == null || !isActiveAndEnabled)
                 return false;
+            Call(action, phase, value);
+            return true;
+        }
+
+        // Started puts an action in progress until it is cancelled.
+        static void Call(InputAction action, InputActionPhase phase, object value)
+        {
+            action.inProgress = phase == InputActionPhase.Started || (action.inProgress && phase != InputActionPhase.Canceled);
             var context = new InputAction.CallbackContext(action, phase, value);
             foreach (Action<InputAction.CallbackContext> handler in action.handlers.ToArray())
             {
@@ -108,7 +124,6 @@ namespace UnityEngine.InputSystem
                     Debug.LogException(e);
                 }
             }
-            return true;
         }
     }
 }

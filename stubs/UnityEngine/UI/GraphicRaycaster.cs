@@ -6,9 +6,11 @@ namespace UnityEngine.UI
 {
     public class GraphicRaycaster : Behaviour
     {
-        // Topmost (last drawn) first, as Unity sorts them.
+        // Topmost (last drawn) first, as Unity sorts them. The UI is laid out in its root canvas's size, which a Canvas Scaler stretches over the screen, so the pointer is scaled into that size.
         public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
+            Vector2 canvas = transform.root is RectTransform root ? root.sizeDelta : new Vector2(Screen.width, Screen.height);
+            Vector2 point = new Vector2(eventData.position.x * canvas.x / Screen.width, eventData.position.y * canvas.y / Screen.height);
             Graphic[] graphics = GetComponentsInChildren<Graphic>();
             for (int i = graphics.Length - 1; i >= 0; i--)
             {
@@ -18,7 +20,6 @@ namespace UnityEngine.UI
                     continue;
                 Vector3 p = rt.position;
                 Vector2 size = rt.sizeDelta;
-                Vector2 point = eventData.position;
                 if (System.Math.Abs(point.x - p.x) <= size.x / 2f && System.Math.Abs(point.y - p.y) <= size.y / 2f)
                     resultAppendList.Add(new RaycastResult(g.gameObject));
             }
