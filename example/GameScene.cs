@@ -327,7 +327,7 @@ public static class GameScene
 
     static Dialogue Wrong(string key, Character character = Topi) => Dialogue(key, (character, Mood.Disappointed, key));
 
-    // A highlight child, for tasks whose own Start or Awake does not make one.
+    // A highlight child, as the game's prefabs carry one, for tasks and drawn objects whose own Start or Awake does not make one.
     static HighlightableObject[] Highlight(GameObject task)
     {
         GameObject go = Obj(task.name + "Highlight", task.transform);
@@ -368,6 +368,7 @@ public static class GameScene
 
         GameObject reindeer = Box("Reindeer", prefabs.transform, Vector3.zero, new Vector3(2, 2, 3), TaskLayer);
         Add<Rigidbody>(reindeer);
+        Highlight(reindeer);
         ReindeerTask herd = Task<ReindeerTask>("ReindeerHerd", new Vector3(480, 1, 525), new Vector3(6, 2, 6), TaskPhase.PreBlast, 1, "_reindeer", Wrong("_reindeerWrong"));
         GameObject reindeerSound = Obj("ReindeerSound", herd.transform);
         Set(herd, "_reindeerObj", reindeer);
@@ -434,6 +435,7 @@ public static class GameScene
 
         GameObject bigRock = Box("BigRock", prefabs.transform, Vector3.zero, new Vector3(2, 2, 2), TaskLayer);
         Add<Rigidbody>(bigRock);
+        Highlight(bigRock);
         BigRockTask bigRocks = Task<BigRockTask>("BigRocks", new Vector3(560, 1, 520), new Vector3(6, 2, 6), TaskPhase.PreBlast, 2, "_bigRocks",
             Wrong("_bigRocksWrongB"), Wrong("_bigRocksWrongC"));
         var rockPlaces = new List<Location>();
@@ -441,10 +443,10 @@ public static class GameScene
             rockPlaces.Add(new Location { Position = new Vector3(556 + i * 5, 1.5f, 518 + i % 2 * 5), Rotation = Quaternion.identity });
         DrawObjects rockDrawer = Add<DrawObjects>(bigRocks.gameObject, "prefabObjects", new List<GameObject> { bigRock }, "locations", rockPlaces);
         Set(bigRocks, "drawObjects", rockDrawer);
-        Set(bigRocks, "_targetObjectList", new List<TargetObject> { Target("RockPile", bigRocks, new Vector3(555, 0, 470), new Vector3(10, 20, 10), true) });
+        Set(bigRocks, "_targetObjectList", new List<TargetObject> { Target("RockPile", bigRocks, new Vector3(512, 0, 466), new Vector3(20, 20, 20), true) });
         BigrocksPostblast bigRocksAfter = Answers<BigrocksPostblast>(bigRocks.gameObject, TaskPhase.PostBlast, 1, "_bigRocksAfter", Wrong("_bigRocksAfterWrong"));
         Set(bigRocksAfter, "drawObjects", rockDrawer);
-        Set(bigRocksAfter, "_targetObjectList", new List<TargetObject> { Target("RockPileAfter", bigRocks, new Vector3(565, 0, 490), new Vector3(10, 20, 10), true) });
+        Set(bigRocksAfter, "_targetObjectList", new List<TargetObject> { Target("RockPileAfter", bigRocks, new Vector3(565, 0, 490), new Vector3(20, 20, 20), true) });
         Set(bigRocks.GetComponent<TaskController>(), "taskObjects", new List<TaskObject> { bigRocks, bigRocksAfter });
 
         FieldBarrierCloseTask fieldRoad = Task<FieldBarrierCloseTask>("FieldRoad", new Vector3(410, 1, 530), new Vector3(4, 2, 2), TaskPhase.PreBlast, 1, "_fieldRoad");
@@ -466,7 +468,7 @@ public static class GameScene
         Set(pitTask, "taskObjectList", new List<GameObject> { pitMachine });
         Set(pitTask, "_targetObjectList", new List<TargetObject>
         {
-            Target("PitExit", pit.transform, new Vector3(480, 0, 450), new Vector3(10, 20, 10), true),
+            Target("PitExit", pit.transform, new Vector3(478, 0, 448), new Vector3(20, 20, 20), true),
             Target("PitFloor", pit.transform, new Vector3(470, 0, 488), new Vector3(6, 2, 6), true)
         });
         Add<TaskController>(pit, "taskObjects", new List<TaskObject> { pitTask });
@@ -492,7 +494,7 @@ public static class GameScene
 
         CollapsedRoad road = Task<CollapsedRoad>("CollapsedRoad", new Vector3(520, 0.5f, 535), new Vector3(8, 1, 4), TaskPhase.PostBlast, 1, "_collapsedRoad", Wrong("_collapsedRoadWrong"));
         Set(road, "taskObjectList", new List<GameObject> { Obj("RoadPile", road.transform, new Vector3(0, 0, 0)) });
-        Set(road, "landworkSound", Effect("LandworkSound", road.transform, Preset("landwork")));
+        Set(road, "landworkSound", Effect("LandworkSound", null, Preset("landwork")));
 
         GameObject excavator = Box("Excavator", null, new Vector3(465, 1.5f, 470), new Vector3(4, 3, 6), TaskLayer);
         GameObject engine = Obj("EngineSound", excavator.transform);
@@ -516,7 +518,10 @@ public static class GameScene
         Add<MeshFilter>(rocks.gameObject, "mesh", new Mesh());
         var rockList = new List<GameObject>();
         for (int i = 0; i < 4; i++)
+        {
             rockList.Add(Box("Rock" + (i + 1), rocks.transform, new Vector3(i * 4 - 6, 0, i % 2 * 4), new Vector3(1.5f, 1, 1.5f), TaskLayer));
+            Highlight(rockList[i]);
+        }
         Set(rocks, "rockList", rockList);
         Add<TaskController>(rocks.gameObject, "taskObjects", new List<TaskObject> { rocks });
 
@@ -556,7 +561,10 @@ public static class GameScene
         Add<MeshFilter>(roadRocks.gameObject, "mesh", new Mesh());
         var roadRockList = new List<GameObject>();
         for (int i = 0; i < 3; i++)
+        {
             roadRockList.Add(Box("RoadRock" + (i + 1), roadRocks.transform, new Vector3(i * 8 - 8, 0, 0), new Vector3(1.5f, 1, 1.5f), TaskLayer));
+            Highlight(roadRockList[i]);
+        }
         Set(roadRocks, "rockList", roadRockList);
         Set(roadRocks, "sweepingSound", Effect("SweepingSound", roadRocks.transform, Preset("sweep")));
         Add<TaskController>(roadRocks.gameObject, "taskObjects", new List<TaskObject> { roadRocks });

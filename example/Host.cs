@@ -133,19 +133,23 @@ public static class Host
         }
         if (Cursor.currentTexture != null)
             text.Append("\ncursor: " + Cursor.currentTexture.name);
+        string outlined = string.Join(", ", Shown().Select(go => go.GetComponent<HighlightableObject>()).Where(h => h != null && h.GetComponent<MeshRenderer>().enabled)
+            .Select(h => h.ParentObject.name + (h.GetComponent<MeshRenderer>().material.GetFloat("_outlineSize") == 1.05f ? " (selected)" : " (hovered)")));
+        if (outlined != "")
+            text.Append("\noutlined: " + outlined);
         string sounds = string.Join(", ", Shown().SelectMany(go => go.GetComponents<AudioSource>()).Where(s => s.isPlaying).Select(s => s.clip.name));
         if (sounds != "")
             text.Append("\nsounds: " + sounds);
         return text.ToString();
     }
 
-    // A world object's position.
+    // A world object's position and rotation (Euler angles).
     static string Where(string name)
     {
         if (Find(name) is not GameObject found)
             return "no " + name;
-        Vector3 p = found.transform.position;
-        return string.Format(CultureInfo.InvariantCulture, "{0}: ({1:0.0}, {2:0.0}, {3:0.0})", found.name, p.x, p.y, p.z);
+        Vector3 p = found.transform.position, r = found.transform.rotation.eulerAngles;
+        return string.Format(CultureInfo.InvariantCulture, "{0}: ({1:0.0}, {2:0.0}, {3:0.0}) turned ({4:0}, {5:0}, {6:0})", found.name, p.x, p.y, p.z, r.x, r.y, r.z);
     }
 
     static string Press(string name)

@@ -88,7 +88,7 @@ public class PhaseTests : GameTest
         CloseDialogue();
         Do("click Ditch", "press Answer3", "click Ditch10m", "click SafetyBerm", "press Answer1", "wait 10", "click Excavator", "press Answer1",
             "click Containers", "press Answer1", "click BigRocks", "press Answer1", "down BigRock", "move RockPileAfter", "wait 3", "up");
-        Assert.Equal(Text("_lastTask"), Said());
+        Assert.Equal(Text("_lastTask"), Get<Text>("DialogueText").text); // opened on the drag's way, typed out by now
         CloseDialogue();
         Do("click Boulders", "press Answer1");
         Assert.Equal(TaskPhase.Completed, TaskManager.Instance.CurrentPhase);

@@ -19,9 +19,9 @@ public class TaskTests : GameTest
     static string History(string task)
         => string.Join(" ", TaskHistoryManager.Instance.GetHistoryData(Task(task))?.Select(d => d.TaskNumber + (d.CorrectAnswer ? "+" : "-")) ?? new string[0]);
 
-    static bool Highlighted(string task, Color color)
+    static bool Highlighted(string name, Color color)
     {
-        MeshRenderer renderer = Task(task).GetComponentInChildren<HighlightableObject>().GetComponent<MeshRenderer>();
+        MeshRenderer renderer = Host.Find(name).GetComponentInChildren<HighlightableObject>().GetComponent<MeshRenderer>();
         return renderer.enabled && renderer.material.GetColor("_outlineColor").Equals(color);
     }
 
@@ -72,6 +72,8 @@ public class TaskTests : GameTest
 
         Do("move Containers");
         Assert.True(Highlighted("Containers", Hovered));
+        Do("move Reindeer"); // one the task drew from its prefab
+        Assert.True(Highlighted("Reindeer", Hovered));
         Do("key deselect");
         Assert.False(Visible("TaskName"));
         Assert.False(Highlighted("Spruces", Selected));
