@@ -443,10 +443,10 @@ public static class GameScene
             rockPlaces.Add(new Location { Position = new Vector3(556 + i * 5, 1.5f, 518 + i % 2 * 5), Rotation = Quaternion.identity });
         DrawObjects rockDrawer = Add<DrawObjects>(bigRocks.gameObject, "prefabObjects", new List<GameObject> { bigRock }, "locations", rockPlaces);
         Set(bigRocks, "drawObjects", rockDrawer);
-        Set(bigRocks, "_targetObjectList", new List<TargetObject> { Target("RockPile", bigRocks, new Vector3(512, 0, 466), new Vector3(20, 20, 20), true) });
+        Set(bigRocks, "_targetObjectList", new List<TargetObject> { Target("RockPile", bigRocks, new Vector3(512, 5, 466), new Vector3(20, 10, 20), true) });
         BigrocksPostblast bigRocksAfter = Answers<BigrocksPostblast>(bigRocks.gameObject, TaskPhase.PostBlast, 1, "_bigRocksAfter", Wrong("_bigRocksAfterWrong"));
         Set(bigRocksAfter, "drawObjects", rockDrawer);
-        Set(bigRocksAfter, "_targetObjectList", new List<TargetObject> { Target("RockPileAfter", bigRocks, new Vector3(565, 0, 490), new Vector3(20, 20, 20), true) });
+        Set(bigRocksAfter, "_targetObjectList", new List<TargetObject> { Target("RockPileAfter", bigRocks, new Vector3(565, 5, 490), new Vector3(20, 10, 20), true) });
         Set(bigRocks.GetComponent<TaskController>(), "taskObjects", new List<TaskObject> { bigRocks, bigRocksAfter });
 
         FieldBarrierCloseTask fieldRoad = Task<FieldBarrierCloseTask>("FieldRoad", new Vector3(410, 1, 530), new Vector3(4, 2, 2), TaskPhase.PreBlast, 1, "_fieldRoad");
@@ -468,7 +468,7 @@ public static class GameScene
         Set(pitTask, "taskObjectList", new List<GameObject> { pitMachine });
         Set(pitTask, "_targetObjectList", new List<TargetObject>
         {
-            Target("PitExit", pit.transform, new Vector3(478, 0, 448), new Vector3(20, 20, 20), true),
+            Target("PitExit", pit.transform, new Vector3(478, 5, 448), new Vector3(20, 10, 20), true),
             Target("PitFloor", pit.transform, new Vector3(470, 0, 488), new Vector3(6, 2, 6), true)
         });
         Add<TaskController>(pit, "taskObjects", new List<TaskObject> { pitTask });

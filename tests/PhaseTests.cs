@@ -336,6 +336,8 @@ public class PhaseTests : GameTest
         ClearTheRoad();
         var ditch = Find<DitchTask>();
         var berm = Find<TurvavalliTask>();
+        Do("click Ditch", "press Answer1", "click Ditch10m"); // its place is off until answer C: a click on nothing
+        Assert.Null(TaskManager.Instance.SelectedTaskObject);
         Do("click Ditch", "press Answer1", "click Ditch3m");
         Assert.Equal(Text("_ditchWrong"), Said());
         CloseDialogue();
