@@ -468,7 +468,7 @@ public class TaskTests : GameTest
     }
 
     [Fact]
-    public void CompletingATaskLogsNoError()
+    public void ClickingAPlaceWithNothingSelectedAndCompletingATaskLogNoError()
     {
         StartGame();
         TextWriter error = Console.Error;
@@ -476,7 +476,7 @@ public class TaskTests : GameTest
         Console.SetError(log);
         try
         {
-            Do("click FieldBarriers", "press Answer1", "wait 0.1");
+            Do("click ContainerSite", "click FieldBarriers", "press Answer1", "wait 0.1");
         }
         finally
         {

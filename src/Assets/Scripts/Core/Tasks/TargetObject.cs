@@ -31,6 +31,8 @@ public class TargetObject : MonoBehaviour
 
     public void DoTask()
     {
+        if (_taskObject == null)
+            return;
         switch (_taskObject.TaskMode)
         {
             case TaskMode.Build:
