@@ -44,7 +44,7 @@ public static class MainMenuScene
             "settingsButton", Clicking(Button("Settings", canvas, 960, 520, "_settingsButton")),
             "exitButton", Clicking(Button("Exit", canvas, 960, 440, "_exit")),
             "settings", Object.FindObjectOfType<Settings>(), "gameIntroVideo", video);
-        Add<versionNumber>(Add<Text>(Ui("Version", canvas, 1850, 30)).gameObject);
+        Add<VersionNumber>(Add<Text>(Ui("Version", canvas, 1850, 30)).gameObject);
     }
 
     // A UISound on the button, played on its click: the click sound, or the one given (confirm, cancel).

@@ -336,6 +336,7 @@ public class MenuAndDialogueTests : GameTest
         Assert.True(Get<Animator>("Topi").GetBool("Highlighted"));
         Do("wait 1.2");
         Assert.Null(Host.Find("SmallDialogue"));
+        Assert.False(Get<Animator>("Topi").GetBool("Highlighted"));
         Assert.Null(Host.Find("SpeechBubble"));
         CloseDialogue();
         Do("wait 1.2");
@@ -398,5 +399,12 @@ public class MenuAndDialogueTests : GameTest
         Assert.NotNull(Host.Find("SmallDialogue"));
         Do("wait 1");
         Assert.Null(Host.Find("SmallDialogue"));
+        Assert.False(Get<Animator>("Topi").GetBool("Highlighted"));
+
+        Do("press Roosa", "click Spruces", "press Answer2", "wait 0.5", "key continue"); // a dialogue started and skipped over it
+        CloseDialogue();
+        Do("wait 15");
+        Assert.Null(Host.Find("SmallDialogue"));
+        Assert.False(Get<Animator>("Topi").GetBool("Highlighted"));
     }
 }

@@ -70,6 +70,8 @@ public class TaskTests : GameTest
         Assert.Equal(new[] { "Answer1", "Answer2", "Answer3" }, ButtonOrder());
         Assert.True(Highlighted("Spruces", Selected));
 
+        GameObject car = ParkACarInTheNoCarZone(); // then between the camera and the containers: the cast meets it first
+        car.transform.position = Vector3.Lerp(Host.Find("Containers").transform.position, Camera.main.transform.position, 0.1f);
         Do("move Containers");
         Assert.True(Highlighted("Containers", Hovered));
         Do("move Reindeer"); // one the task drew from its prefab
@@ -137,6 +139,7 @@ public class TaskTests : GameTest
         Assert.Equal("Rakenna", Shown("HoverName"));
         Do("hover", "click Containers", "press Answer2");
         Assert.Equal("build", CursorName);
+        Assert.Equal(new Vector2(70, 50), Cursor.currentHotspot);
         Assert.True(Visible("BuildModeOn"));
     }
 
@@ -468,7 +471,7 @@ public class TaskTests : GameTest
     }
 
     [Fact]
-    public void ClickingAPlaceWithNothingSelectedAndCompletingATaskLogNoError()
+    public void ClickingAPlaceOrACarWithNothingSelectedAndCompletingATaskLogNoError()
     {
         StartGame();
         TextWriter error = Console.Error;
@@ -476,7 +479,7 @@ public class TaskTests : GameTest
         Console.SetError(log);
         try
         {
-            Do("click ContainerSite", "click FieldBarriers", "press Answer1", "wait 0.1");
+            Do("click ContainerSite", "move Car", "click Car", "click FieldBarriers", "press Answer1", "wait 0.1");
         }
         finally
         {

@@ -277,6 +277,10 @@ public class WorldTests : GameTest
         Do("wait 0.5");
         effect.PlaySoundEffect(pitchOffset: 1);
         Assert.Equal(2, sources[1].pitch);
+        Do("wait 1");
+        effect.PlaySoundEffect(Preset(("one", 0), ("two", 0), ("three", 0))); // another preset, with more layers
+        Do("wait 0.1");
+        Assert.Equal(new[] { "one", "three", "two" }, Playing(effect));
     }
 
     [Fact]
@@ -400,6 +404,8 @@ public class WorldTests : GameTest
         Assert.False(area.CheckIfObjectIsInsideArea(other));
         inside.transform.position = new Vector3(0, 6, 0);
         Assert.False(area.CheckIfObjectIsInsideArea(task));
+        area.SetTaskObject(other, Obj("Single", null, new Vector3(0, 2, 0)));
+        Assert.True(area.CheckIfObjectIsInsideArea(other));
     }
 
     // Job 18

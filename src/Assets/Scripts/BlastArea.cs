@@ -37,6 +37,7 @@ public class BlastArea : MonoBehaviour
     {
         taskObject = taskOb;
         taskGameObject = ob;
+        taskGameObjectList = new List<GameObject> { ob };
 
         check = true;
     }

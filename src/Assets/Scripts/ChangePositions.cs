@@ -65,6 +65,8 @@ public class ChangePositions : MonoBehaviour
 
     void ChangeLocation()
     {
+        if (pickedLocation == null)
+            return;
         this.transform.position = pickedLocation.Position;
         this.transform.rotation = pickedLocation.Rotation;
     }

@@ -92,6 +92,7 @@ public class HiluxNavMesh : MonoBehaviour
         }
 
         _targetPos = _wayPoints[waypointIndex].position;
-        _navAgent.SetDestination(_targetPos);
+        if (_navAgent.enabled)
+            _navAgent.SetDestination(_targetPos);
     }
 }

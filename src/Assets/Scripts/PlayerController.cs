@@ -103,6 +103,7 @@ public class PlayerController : MonoBehaviour
             if (hits.Length > 0)
             {
                 List<TaskController> taskControllerList = new List<TaskController>();
+                List<GameObject> hitObjectList = new List<GameObject>();
                 foreach (RaycastHit hit in hits)
                 {
                     TaskController taskController = hit.transform.GetComponent<TaskController>();
@@ -113,14 +114,18 @@ public class PlayerController : MonoBehaviour
                     if (taskController != null)
                     {
                         taskControllerList.Add(taskController);
+                        hitObjectList.Add(hit.transform.gameObject);
                     }
                 }
-                TaskController taskControl;
-                int index;
-                GetPriorityTaskController(taskControllerList, out taskControl, out index);
+                if (taskControllerList.Count > 0)
+                {
+                    TaskController taskControl;
+                    int index;
+                    GetPriorityTaskController(taskControllerList, out taskControl, out index);
 
-                taskOb = taskControl.GetHighlightTaskObject();
-                gameOb = hits[index].transform.gameObject;
+                    taskOb = taskControl.GetHighlightTaskObject();
+                    gameOb = hitObjectList[index];
+                }
             }
 
             GameManager.Instance.SetHighlightedObject(taskOb, gameOb);
@@ -170,6 +175,7 @@ public class PlayerController : MonoBehaviour
             {
 
                 List<TaskController> taskControllerList = new List<TaskController>();
+                List<GameObject> hitObjectList = new List<GameObject>();
                 foreach (RaycastHit hit in hits)
                 {
                     TaskController taskController = hit.transform.GetComponent<TaskController>();
@@ -180,14 +186,18 @@ public class PlayerController : MonoBehaviour
                     if (taskController != null)
                     {
                         taskControllerList.Add(taskController);
+                        hitObjectList.Add(hit.transform.gameObject);
                     }
                 }
-                TaskController taskControl;
-                int index;
-                GetPriorityTaskController(taskControllerList, out taskControl, out index);
+                if (taskControllerList.Count > 0)
+                {
+                    TaskController taskControl;
+                    int index;
+                    GetPriorityTaskController(taskControllerList, out taskControl, out index);
 
-                selectedTaskObject = taskControl.GetTaskObject();
-                GameManager.Instance.SelectTaskObject(selectedTaskObject, hits[index].transform.gameObject);
+                    selectedTaskObject = taskControl.GetTaskObject();
+                    GameManager.Instance.SelectTaskObject(selectedTaskObject, hitObjectList[index]);
+                }
                 return;
             }
             else

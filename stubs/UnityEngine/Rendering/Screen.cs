@@ -39,6 +39,7 @@ namespace UnityEngine
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
             Cursor.currentTexture = null;
+            Cursor.currentHotspot = Vector2.zero;
         }
     }
 
@@ -56,12 +57,14 @@ namespace UnityEngine
         public static CursorLockMode lockState { get; set; }
         public static bool visible { get; set; } = true;
 
-        // Not in Unity: the texture last given to SetCursor, for the host to read.
+        // Not in Unity: the texture and hotspot last given to SetCursor, for the host to read.
         public static Texture2D currentTexture { get; internal set; }
+        public static Vector2 currentHotspot { get; internal set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             currentTexture = texture;
+            currentHotspot = hotspot;
         }
     }
 

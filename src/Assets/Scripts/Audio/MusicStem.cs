@@ -51,7 +51,7 @@ namespace Obdeto
 
         void AdjustVolumeScale()
         {
-            musicVolume = baseVolume;
+            musicVolume = 1;
         }
 
         private void AdjustVolumeScaleTemp()

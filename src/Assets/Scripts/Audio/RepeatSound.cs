@@ -36,6 +36,8 @@ namespace Obdeto
             }
             sound.PlaySoundEffect(preset);
             interval = repeatInterval + Random.Range(-maxIntervalRandomization / 2, maxIntervalRandomization / 2);
+            CancelInvoke("Repeat");
+            InvokeRepeating("Repeat", interval, interval);
         }
     }
 }

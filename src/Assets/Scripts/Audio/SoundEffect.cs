@@ -11,16 +11,16 @@ namespace Obdeto
 
         private void Awake()
         {
-            Initialize(preset.layers.Length);
+            Initialize(preset);
         }
 
-        void Initialize(int sourcesCount)
+        void Initialize(SoundEffectPreset effect)
         {
-            if (sources != null)
+            if (sources != null && sources.Length == effect.layers.Length)
             {
                 return;
             }
-            sources = new AudioSource[sourcesCount];
+            sources = new AudioSource[effect.layers.Length];
             AudioSource[] oldSources = GetComponents<AudioSource>();
             foreach (AudioSource oldSource in oldSources)
             {
@@ -28,14 +28,14 @@ namespace Obdeto
             }
             oldSources.Initialize();
 
-            for (int i = 0; i < sourcesCount; i++)
+            for (int i = 0; i < sources.Length; i++)
             {
                 sources[i] = gameObject.AddComponent<AudioSource>();
                 sources[i].playOnAwake = false;
                 sources[i].dopplerLevel = 0;
-                sources[i].spatialBlend = preset.layers[i].spatialBlend;
-                sources[i].minDistance = preset.layers[i].minDistance;
-                sources[i].maxDistance = preset.layers[i].maxDistance;
+                sources[i].spatialBlend = effect.layers[i].spatialBlend;
+                sources[i].minDistance = effect.layers[i].minDistance;
+                sources[i].maxDistance = effect.layers[i].maxDistance;
             }
         }
 
@@ -49,7 +49,7 @@ namespace Obdeto
 
             if (sources == null || sources.Length != effect.layers.Length)
             {
-                Initialize(effect.layers.Length);
+                Initialize(effect);
             }
 
             if (effect.waitIfPlaying && IsPlaying())
@@ -57,7 +57,7 @@ namespace Obdeto
                 return;
             }
 
-            for (int i = 0; i < preset.layers.Length; i++)
+            for (int i = 0; i < effect.layers.Length; i++)
             {
                 sources[i].priority = effect.layers[i].priority;
                 sources[i].clip = effect.layers[i].clips[Random.Range(0, effect.layers[i].clips.Length)];

@@ -83,6 +83,7 @@ namespace Obdeto
         //Menu
         public void PlayButtonHoverSound()
         {
+            commonUISource.pitch = 1;
             if (randomizeButtonsPitch)
             {
                 commonUISource.pitch = Random.Range(0.8f, 1.2f);
@@ -95,6 +96,7 @@ namespace Obdeto
 
         public void PlayButtonClickSound()
         {
+            commonUISource.pitch = 1;
             if (randomizeButtonsPitch)
             {
                 commonUISource.pitch = Random.Range(0.8f, 1.2f);
@@ -134,6 +136,7 @@ namespace Obdeto
 
         public void PlayMenuOpenSound()
         {
+            commonUISource.pitch = 1;
             commonUISource.volume = menuOpenVolume;
             commonUISource.clip = menuOpen;
             commonUISource.Play();
@@ -141,6 +144,7 @@ namespace Obdeto
 
         public void PlayMenuCloseSound()
         {
+            commonUISource.pitch = 1;
             commonUISource.volume = menuCloseVolume;
             commonUISource.clip = menuClose;
             commonUISource.Play();
@@ -148,6 +152,7 @@ namespace Obdeto
 
         public void PlaySelectSound()
         {
+            commonUISource.pitch = 1;
             commonUISource.volume = confirmVolume;
             commonUISource.clip = confirm;
             commonUISource.Play();
@@ -155,6 +160,7 @@ namespace Obdeto
 
         public void PlayCancelSound()
         {
+            commonUISource.pitch = 1;
             commonUISource.volume = cancelVolume;
             commonUISource.clip = cancel;
             commonUISource.Play();
@@ -191,7 +197,7 @@ namespace Obdeto
 
         public void PlayFeedbackProgressBar()
         {
-            playerFeedbackSource.Play();
+            progressBarFillSource.Play();
         }
 
         public void PlayScoreScreenAppear()

@@ -21,7 +21,7 @@ public class ReindeerTask : TaskObject
 
             if (i == 0) {
                 reindeerSound.transform.SetParent(loc_reindeer.transform, false);
-                reindeerSound.transform.position = Vector3.zero;
+                reindeerSound.transform.localPosition = Vector3.zero;
             }
         }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class versionNumber : MonoBehaviour
+public class VersionNumber : MonoBehaviour
 {
     private Text text;
     // Start is called before the first frame update

@@ -74,7 +74,7 @@ public class CursorController : MonoBehaviour
         {
             hotSpot = Vector2.zero;
         }
-        Cursor.SetCursor(cursorTexture, Vector2.zero, cursorMode);
+        Cursor.SetCursor(cursorTexture, hotSpot, cursorMode);
     }
 
     public void ChangeDragDropCursor(bool startDrag)

@@ -132,7 +132,7 @@ public class TaskObject : MonoBehaviour
     }
 
     public bool MultipleTasks { get => multipleTasks; set => multipleTasks = value; }
-    public bool FlipObject1 { get => _flipObject; set => _flipObject = value; }
+    public bool FlipObject1 { get; set; }
 
     private bool canInvokeTaskCompleted = true;
 
@@ -563,7 +563,7 @@ public class TaskObject : MonoBehaviour
         {
             if (highlightableObjects[i].ParentObject == selectedObject)
             {
-                highlightableObjects[i].ShowHighlight();
+                highlightableObjects[i].ShowSelection();
             }
         }
     }

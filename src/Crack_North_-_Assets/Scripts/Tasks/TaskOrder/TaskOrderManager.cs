@@ -169,6 +169,7 @@ public class TaskOrderManager : MonoBehaviour
             }
         }
 
+        nextTargetId = taskObjectOrderList.Count;
         for (int i = 0; i < taskObjectOrderList.Count; i++)
         {
             if(!taskObjectOrderList[i].CompletedCorrectly && !taskObjectOrderList[i].BluffObject)

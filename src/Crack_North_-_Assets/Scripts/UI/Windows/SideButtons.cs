@@ -28,9 +28,11 @@ public class SideButtons : MonoBehaviour
         if(state)
         {
             tvAnimator.SetBool("Highlighted", true);
+            tvAnimator.SetBool("Normal", false);
         }
         else
         {
+            tvAnimator.SetBool("Highlighted", false);
             tvAnimator.SetBool("Normal", true);
         }
     }

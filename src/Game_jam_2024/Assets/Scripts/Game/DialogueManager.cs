@@ -300,6 +300,7 @@ public class DialogueManager : MonoBehaviour
     public void SkipDialogue()
     {
         StopAllCoroutines();
+        if (_smallTextPanelGO.activeSelf) SetSmallDialogueActive();
 
         SetDialogueInfo(_dialogueQueue[_queueIndex].Entries[_dialogueIndex]);
 
@@ -400,7 +401,7 @@ public class DialogueManager : MonoBehaviour
         UIManager.Instance.UpdateSideButtonsState(true);
 
         float timer = 15;
-        while (timer >= 0)
+        while (timer > 0)
         {
             yield return new WaitForEndOfFrame();
             timer -= Time.deltaTime;
@@ -437,6 +438,7 @@ public class DialogueManager : MonoBehaviour
     public void StartDialogueSingle(Dialogue dialogue)
     {
         StopAllCoroutines();
+        if (_smallTextPanelGO.activeSelf) SetSmallDialogueActive();
 
         // Reset queue index and queue 
         _queueIndex = 0;

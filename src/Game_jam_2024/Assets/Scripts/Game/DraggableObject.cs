@@ -43,7 +43,7 @@ public class DraggableObject : MonoBehaviour
             _distance = Vector3.Distance(transform.position, Camera.main.transform.position);
         }
 
-        if (Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonUp(0) && _isGrabbed)
         {
             _isGrabbed = false;
 
