@@ -73,7 +73,7 @@ public class CarNavMesh : MonoBehaviour
         const int bitmask = 1 << 10;
 
         // If in phase 1, car will stop if barriers are down
-        bool barrierExceptionCondition2 = 
+        bool barrierException = 
             TaskManager.Instance.CurrentPhase == TaskPhase.PreBlast && !barrierTask.IsClosed
             || 
             TaskManager.Instance.CurrentPhase == TaskPhase.PostBlast && !barrierPostTask.IsClosed ? 
@@ -81,7 +81,7 @@ public class CarNavMesh : MonoBehaviour
         bool objectInFront = Physics.Raycast(transform.position, transform.forward, out hit, 35f, bitmask);
 
         CarNavMesh car = hit.transform != null ? hit.transform.GetComponent<CarNavMesh>() : null;
-        if (objectInFront && barrierExceptionCondition2)
+        if (objectInFront && barrierException)
         {
             if (car == null || car._directionFlipped == _directionFlipped)
             {

@@ -135,11 +135,11 @@ public class DitchTask : TaskObject
     {
         Debug.Log(index);
         for (int i = 0; i < TargetObjectList.Count; i++) {
-            Collider loc_col = TargetObjectList[i].GetComponent<Collider>();
+            Collider collider = TargetObjectList[i].GetComponent<Collider>();
             if (i == index) {
-                loc_col.enabled = true;
+                collider.enabled = true;
             } else {
-                loc_col.enabled = false;
+                collider.enabled = false;
             }
         }
     }

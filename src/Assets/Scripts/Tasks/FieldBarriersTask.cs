@@ -9,9 +9,9 @@ public class FieldBarriersTask : TaskObject
     private void DoAnimation()
     {
         for (int i = 0; i < taskObjectList.Count; i++) {
-            Animator loc_anim = taskObjectList[i].GetComponent<Animator>();
-            if (loc_anim != null)
-                loc_anim.SetBool("isClosed", _isClosed);
+            Animator anim = taskObjectList[i].GetComponent<Animator>();
+            if (anim != null)
+                anim.SetBool("isClosed", _isClosed);
         }
     }
 

@@ -44,9 +44,9 @@ public class ParticlePool : MonoBehaviour
             GameObject tempObj = Instantiate(_dustParticle, transform);
             tempObj.SetActive(false);
             _dustParticles.Add(tempObj);
-            GameObject loc_tempObj = Instantiate(_cleanParticle, transform);
-            loc_tempObj.SetActive(false);
-            _cleanParticles.Add(loc_tempObj);
+            GameObject cleanObj = Instantiate(_cleanParticle, transform);
+            cleanObj.SetActive(false);
+            _cleanParticles.Add(cleanObj);
         }
     }
 

@@ -14,13 +14,13 @@ public class ReindeerTask : TaskObject
             return;
         }
         for (int i = 0; i < _reindeerCount; i++) {
-            GameObject loc_reindeer = Instantiate(_reindeerObj);
-            loc_reindeer.transform.parent = transform;
-            loc_reindeer.SetActive(true);
-            taskObjectList.Add(loc_reindeer);
+            GameObject reindeer = Instantiate(_reindeerObj);
+            reindeer.transform.parent = transform;
+            reindeer.SetActive(true);
+            taskObjectList.Add(reindeer);
 
             if (i == 0) {
-                reindeerSound.transform.SetParent(loc_reindeer.transform, false);
+                reindeerSound.transform.SetParent(reindeer.transform, false);
                 reindeerSound.transform.localPosition = Vector3.zero;
             }
         }

@@ -24,8 +24,8 @@ public class SmallRocksTask : TaskObject
     {
         foreach (var rock in rockList)
         {
-            bool loc_random = Random.Range(0, 3) > 0 ? true : false;
-            rock.SetActive(loc_random);
+            bool active = Random.Range(0, 3) > 0 ? true : false;
+            rock.SetActive(active);
             if (rock.activeSelf)
             {
                 taskObjectList.Add(rock);

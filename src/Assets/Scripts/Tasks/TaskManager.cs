@@ -129,10 +129,10 @@ public class TaskManager : MonoBehaviour
     private bool CheckIfAllTasksCompleted(List<TaskObject> taskList)
     {
         //Skip objects that dont need task completion.
-        List<TaskObject> bluffObjects = taskList.FindAll(x => x.BluffObject == false);
+        List<TaskObject> requiredTasks = taskList.FindAll(x => x.BluffObject == false);
 
-        for (int i = 0; i < bluffObjects.Count; i++) {
-            if (bluffObjects[i].CompletedCorrectly == false)
+        for (int i = 0; i < requiredTasks.Count; i++) {
+            if (requiredTasks[i].CompletedCorrectly == false)
                 return false;
         }
         return true;
@@ -171,11 +171,11 @@ public class TaskManager : MonoBehaviour
         }
 
         for (int i = 0; i < PostBlastTasks.Count; i++) {
-            bool loc_randBool = !preBlast;
-            if (!loc_randBool) {
+            bool postBlast = !preBlast;
+            if (!postBlast) {
                 PostBlastTasks[i].HideObjects();
             }
-            PostBlastTasks[i].enabled = loc_randBool;
+            PostBlastTasks[i].enabled = postBlast;
         }
     }
 

@@ -132,7 +132,7 @@ public class TaskObject : MonoBehaviour
     }
 
     public bool MultipleTasks { get => multipleTasks; set => multipleTasks = value; }
-    public bool FlipObject1 { get; set; }
+    public bool FlipWhenStopped { get; set; }
 
     private bool canInvokeTaskCompleted = true;
 
@@ -377,7 +377,7 @@ public class TaskObject : MonoBehaviour
 
             rigid.gameObject.layer = 10;
         }
-        FlipObject1 = true;
+        FlipWhenStopped = true;
 
         if (Obdeto.UISoundManager.instance.dragSoundPlaying == true)
 
@@ -391,7 +391,7 @@ public class TaskObject : MonoBehaviour
             Debug.DrawLine(rigid.transform.position, rigid.transform.position + Vector3.down * 5, Color.red, 1);
         }
 
-        if (FlipObject1)
+        if (FlipWhenStopped)
         {
             Vector3 avgVelocity = Vector3.zero;
             for (int i = 0; i < rigidbodys.Length; i++)
@@ -403,7 +403,7 @@ public class TaskObject : MonoBehaviour
 
             if (avgVelocity.magnitude < 1)
             {
-                FlipObject1 = false;
+                FlipWhenStopped = false;
                 _flipObject = true;
 
                 StartCoroutine(FlipObjectCoroutine());
