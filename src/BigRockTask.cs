@@ -9,7 +9,7 @@ public class BigRockTask : TaskObject
     {
         if(drawObjects != null)
         {
-            taskObjectList = (drawObjects.CreateObjects());
+            taskObjectList = drawObjects.CreateObjects();
         }
     }
 

@@ -89,12 +89,9 @@ public class CarControllerOld : MonoBehaviour
     {
         Vector3 localTargetPos = transform.InverseTransformPoint(targetPos);
         float steer = localTargetPos.x / localTargetPos.magnitude * maxSteerAngle;
-        float targetSteer;
 
-        targetSteer = steer;
-
-        frontDriverWheel.steerAngle = targetSteer;
-        frontPassengerWheel.steerAngle = targetSteer;
+        frontDriverWheel.steerAngle = steer;
+        frontPassengerWheel.steerAngle = steer;
     }
 
     void Accelerate()

@@ -29,12 +29,12 @@ public class ChangePositions : MonoBehaviour
 
     void OnEnable()
     {
-        TaskManager.ChangeObjectLocations = (TaskManager.ChangeObjectLocations) + (DrawNewLocations);
+        TaskManager.ChangeObjectLocations += DrawNewLocations;
     }
 
     void OnDisable()
     {
-        TaskManager.ChangeObjectLocations = (TaskManager.ChangeObjectLocations) - (DrawNewLocations);
+        TaskManager.ChangeObjectLocations -= DrawNewLocations;
     }
 
     void DrawNewLocations()

@@ -65,7 +65,7 @@ public class DrawObjectPositions : MonoBehaviour
 
             Transform pickedLoc = pickedLocations[i];
             int randomObject = Random.Range(0, prefabObjects.Count);
-            GameObject newObj = Instantiate(prefabObjects[randomObject], pickedLoc.position, pickedLoc.rotation, gameObject.transform);
+            Instantiate(prefabObjects[randomObject], pickedLoc.position, pickedLoc.rotation, gameObject.transform);
         }
     }
 }

@@ -7,14 +7,14 @@ public class HoverPanel : MonoBehaviour
     [SerializeField] private Text nameText;
     void OnEnable()
     {
-        TaskButton.ShowHoverPanelAction = (TaskButton.ShowHoverPanelAction) + (ShowPanel);
-        TaskButton.HideHoverPanelAction = (TaskButton.HideHoverPanelAction) + (HidePanel);
+        TaskButton.ShowHoverPanelAction += ShowPanel;
+        TaskButton.HideHoverPanelAction += HidePanel;
     }
 
     void OnDisable()
     {
-        TaskButton.ShowHoverPanelAction = (TaskButton.ShowHoverPanelAction) - (ShowPanel);
-        TaskButton.HideHoverPanelAction = (TaskButton.HideHoverPanelAction) - (HidePanel);
+        TaskButton.ShowHoverPanelAction -= ShowPanel;
+        TaskButton.HideHoverPanelAction -= HidePanel;
     }
 
     public void ShowPanel(string name, Vector3 position)

@@ -21,7 +21,6 @@ public class WikiPanel : MonoBehaviour
 
     public void JumpToPosition(int index)
     {
-        Vector2 totalOffset = _contentTitles[_contentTitles.Count - 1].sizeDelta;
         _targetPos.y = - _contentTitles[index].anchoredPosition.y + _offset;
         _targetPos.y = Mathf.Clamp(_targetPos.y, 0f, _contentPanel.sizeDelta.y - _contentTitles[_contentTitles.Count - 1].sizeDelta.y);
 

@@ -179,7 +179,7 @@ public class CameraMovement : MonoBehaviour
             if (Input.GetKey(KeyCode.Q)) keyPress = -1;
             else if (Input.GetKey(KeyCode.E)) keyPress = 1;
 
-            Vector3 origin = _camera.transform.position + Vector3.up * (float)keyPress / 2.5f;
+            Vector3 origin = _camera.transform.position + Vector3.up * keyPress / 2.5f;
 
             Vector3 dir = Vector3.Normalize(transform.position - origin);
             Vector3 euler = Quaternion.LookRotation(dir).eulerAngles;

@@ -415,8 +415,7 @@ public class TaskObject : MonoBehaviour
             foreach (Rigidbody rigid in rigidbodys)
             {
                 Vector3 from = rigid.rotation.eulerAngles;
-                Vector3 to = from;
-                to = new Vector3(0, from.y, 0);
+                Vector3 to = new Vector3(0, from.y, 0);
 
                 rigid.transform.rotation = Quaternion.RotateTowards(Quaternion.Euler(from), Quaternion.Euler(to), 5);
                 if (Quaternion.Angle(rigid.rotation, Quaternion.Euler(to)) < 5)

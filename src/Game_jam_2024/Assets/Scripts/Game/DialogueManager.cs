@@ -167,7 +167,7 @@ public class DialogueManager : MonoBehaviour
 
     private void SetDialogueInfo(DialogueInfo info)
     {
-        _nameText.text = info.character == Character.RoosaRuuti ? ("Roosa Ruuti") : ("Topi Teräsvilla");
+        _nameText.text = info.character == Character.RoosaRuuti ? "Roosa Ruuti" : "Topi Teräsvilla";
 
         int index = 0;
         // Set character and mood according to character mood

@@ -30,7 +30,7 @@ public class LocalizedText : MonoBehaviour
     {
         get
         {
-            string result = key != "" ? (LocalizationManager.Instance.GetLocalization(key)) : ("");
+            string result = key != "" ? LocalizationManager.Instance.GetLocalization(key) : "";
 
             // Set text to capitalize
             if (result != "")
