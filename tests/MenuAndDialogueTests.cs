@@ -55,7 +55,6 @@ public class MenuAndDialogueTests : GameTest
         }
     }
 
-    // Job 1
     [Fact]
     public void PlayShowsTheIntroVideoAndTheSkipKeyLoadsTheGame()
     {
@@ -74,7 +73,6 @@ public class MenuAndDialogueTests : GameTest
         Assert.True(Application.QuitRequested);
     }
 
-    // Job 2
     [Fact]
     public void EnglishRelocalizesSwitchesTheIntroClipAndIsRestoredOnANewStart()
     {
@@ -91,7 +89,6 @@ public class MenuAndDialogueTests : GameTest
         Assert.Equal("intro_en", Clip);
     }
 
-    // Job 3
     [Fact]
     public void VideoSettingsSetTheScreenAndQualityAndTheGameUsesTheMouseSensitivity()
     {
@@ -107,7 +104,6 @@ public class MenuAndDialogueTests : GameTest
         Assert.Equal(20, movement.CameraRotation.eulerAngles.y, 2);
     }
 
-    // Job 4
     [Fact]
     public void LocalizedTextsFollowTheLanguageWithTheirTransform()
     {
@@ -118,7 +114,6 @@ public class MenuAndDialogueTests : GameTest
         Assert.Equal("CRACK NORTH: BLASTING SITE SAFETY", TextOf("Title"));
     }
 
-    // Job 5
     [Fact]
     public void IntroDialogueIsTypedWithNameAndPortraitAndContinueSkipsAdvancesAndEnds()
     {
@@ -138,7 +133,6 @@ public class MenuAndDialogueTests : GameTest
         Assert.Equal("Player", Map);
     }
 
-    // Job 12
     [Fact]
     public void AfterAQuietWhileTheNextTasksHintShowsInTheSpeechBubbleWithASound()
     {

@@ -1,4 +1,4 @@
-// Jobs 10 (machines and people) and 11 (phases), and the rules they rest on: the post-blast tasks, TaskManager,
+// Machines and people, the phases, and the rules they rest on: the post-blast tasks, TaskManager,
 // TaskOrderManager, TaskController and the traffic's CarNavMesh.
 using System.Collections.Generic;
 using System.Linq;
@@ -50,7 +50,7 @@ public class PhaseTests : GameTest
     static bool NoCarInTheZone() => !Cars.Any(c => c.activeSelf && Host.Find("NoCarZone").GetComponent<Collider>().bounds.Contains(c.transform.position));
 
     [Fact]
-    public void Job10_WorkersRunToShelterAndCarsWaitAtTheClosedRoadBarriers()
+    public void WorkersRunToShelterAndCarsWaitAtTheClosedRoadBarriers()
     {
         StartGame();
         Assert.True(Cars.Count(c => c.activeSelf && c.GetComponent<CarNavMesh>().CurrentSpeed > 50) > 0);
@@ -65,7 +65,7 @@ public class PhaseTests : GameTest
     }
 
     [Fact]
-    public void Job11_TheWholeGameFromTheFirstTaskToTheScoreScreen()
+    public void TheWholeGameFromTheFirstTaskToTheScoreScreen()
     {
         StartGame(); // seed 1: the excavator and the containers need repair, there is no loose soil
         Do("click ReindeerHerd", "press Answer1", "down Reindeer", "move ReindeerPasture", "wait 2", "up",

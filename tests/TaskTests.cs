@@ -1,4 +1,4 @@
-// Jobs 6-9 and 13: selecting, answering, move, build and dig tasks, the progress and hover panels; then the task rules they rest on.
+// Selecting, answering, move, build and dig tasks, the progress and hover panels; then the task rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.IO;

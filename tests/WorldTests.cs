@@ -1,4 +1,4 @@
-// Jobs 14-18: camera, in-game menu and wiki, sound, placement and effects, other movers; then the rules they rest on.
+// Camera, in-game menu and wiki, sound, placement and effects, other movers; then the rules they rest on.
 using System.Collections.Generic;
 using System.Linq;
 using Obdeto;
@@ -67,7 +67,6 @@ public class WorldTests : GameTest
         return new object[] { "frontLeftWheel", w[0], "frontRightWheel", w[1], "rearLeftWheel", w[2], "rearRightWheel", w[3] };
     }
 
-    // Job 14
     [Fact]
     public void CameraPansSprintsZoomsAndRotatesWithThePlayerMap()
     {
@@ -176,7 +175,6 @@ public class WorldTests : GameTest
         }
     }
 
-    // Job 15
     [Fact]
     public void MenuKeyTogglesTheMenuWhichExitsOrGoesBackToMainMenu()
     {
@@ -217,7 +215,6 @@ public class WorldTests : GameTest
         Assert.Equal("Player", Map);
     }
 
-    // Job 16
     [Fact]
     public void MusicPlaysAndMenusAndWorkersSound()
     {
@@ -325,7 +322,6 @@ public class WorldTests : GameTest
         }
     }
 
-    // Job 17
     [Fact]
     public void SprucesAtDrawnPlacesBlastMovesSignAndRestoresWorkers()
     {
@@ -408,7 +404,6 @@ public class WorldTests : GameTest
         Assert.True(area.CheckIfObjectIsInsideArea(other));
     }
 
-    // Job 18
     [Fact]
     public void PatrolCarBrakesInAStopZoneAndDrivesOnAfter()
     {
